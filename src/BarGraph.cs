@@ -360,10 +360,10 @@ namespace Zenvato
         {
             if (e.KeyCode == Keys.Space)
             {
-                if (sr != null)
+                if (sr != null || bEndOfFile)
                 {
-                    // After end of file, Space reopens the current file from the start. sr is null
-                    // by then, so this branch only runs if a file is still open.
+                    // After end of file sr is null, and Space reopens the current file from the
+                    // start and plays it.
                     if (bEndOfFile)
                     {
                         OpenFile(sCurrentFile);
@@ -670,7 +670,7 @@ namespace Zenvato
             {
                 return;
             }
-            if ((config.sDevice == "RAD") || (config.sDevice == "DSM") || (config.sDevice == "ENCL"))
+            if (config.sDevice == "DSM/ENCL/RAD")
             {
                 ConvertGroupFiles(bytes, nLen);
             }

@@ -1509,10 +1509,10 @@ namespace Zenvato
                     if (bDebug)
                         AppendText("Packet type " + scan.lPacketType + "\r\n");
 
-                    // Packet type 10 is the legacy MPS layout, with a 64-pressure block and an
-                    // optional statistics block. Every other type uses the compact 16 or 32
+                    // Packet types 10 and 11 are the legacy MPS layout, with a 64-pressure block,
+                    // and for 11 a statistics block. Every other type uses the compact 16 or 32
                     // channel layout chosen below.
-                    if (scan.lPacketType != PACKET_TYPE_DSAPTP_OR_LEGACY_MPS)
+                    if (scan.lPacketType != PACKET_TYPE_DSAPTP_OR_LEGACY_MPS && scan.lPacketType != 11)
                     {
                         switch (scan.lPacketType)
                         {
@@ -1649,9 +1649,7 @@ namespace Zenvato
                         scan.ulPtpFrameNSec = br.ReadUInt32();     // PTP frame sampled in nanoseconds
                         scan.ulXTrigTimeSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in seconds
                         scan.ulXTrigTimeNSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in nanoseconds
-   						// This check sits inside the branch that only type 10 reaches, so the
-   						// type-11 statistics block is read here only if the type word is 11. The
-   						// block would be seven arrays of 64 floats, 1,792 bytes.
+   						// Type 11 adds the statistics block, seven arrays of 64 floats, 1,792 bytes.
    						if(scan.lPacketType == 11)
                         {
                             for (int i = 0; i < 64; i++)

@@ -280,12 +280,14 @@ public class Net
             }
             else
             {
-                // In plain mode the ESC byte itself switches to formatted mode but is not stored;
-                // control indexing restarts at the next ESC seen in formatted mode.
+                // In plain mode an ESC switches to formatted mode and starts a control sequence,
+                // as the ESC branch in formatted mode does.
                 if (bytes[i] == 27)
                 {
                     bFormat = true;
                     bInControl = true;
+                    cControlData[0] = Convert.ToChar(bytes[i]);
+                    nControlNdx = 1;
                     Console.WriteLine("Started format");
                 }
             }

@@ -85,7 +85,7 @@ namespace Zenvato
             }
 
             this.toolStripStatusLabel2.Text = "Device: " + this.config.sDevice;
-            if (this.config.bBinScanHeader && this.config.sDevice == "RAD")
+            if (this.config.bBinScanHeader && this.config.sDevice == "DSM/ENCL/RAD")
             {
                 this.toolStripStatusLabel2.Text = "Device: " + this.config.sDevice + " w/Header";
             }
@@ -294,7 +294,7 @@ namespace Zenvato
         {
             config.ShowDialog();
             this.toolStripStatusLabel2.Text = "Device: " + this.config.sDevice;
-            if (this.config.bBinScanHeader && this.config.sDevice == "RAD")
+            if (this.config.bBinScanHeader && this.config.sDevice == "DSM/ENCL/RAD")
             {
                 this.toolStripStatusLabel2.Text = "Device: " + this.config.sDevice + " w/Header";
             }
