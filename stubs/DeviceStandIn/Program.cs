@@ -167,12 +167,8 @@ namespace DeviceStandIn
                 case "STATUS":
                     return "STATUS: " + (bCalz ? "CALZ" : bScan ? "SCAN" : "READY");
                 case "SCAN":
-                    if (!bScan)
-                    {
-                        bScan = true;
-                        scanThread = new Thread(ScanLoop) { IsBackground = true };
-                        scanThread.Start();
-                    }
+                    // The scan itself starts once this reply is sent.
+                    bScan = true;
                     return "OK";
                 case "STOP":
                     bScan = false;
@@ -226,6 +222,11 @@ namespace DeviceStandIn
                                 string reply = Command(line.ToString());
                                 Console.WriteLine("> " + line + " : " + reply);
                                 Write(reply + "\r\n>");
+                                if (bScan && (scanThread == null || !scanThread.IsAlive))
+                                {
+                                    scanThread = new Thread(ScanLoop) { IsBackground = true };
+                                    scanThread.Start();
+                                }
                                 line.Clear();
                             }
                             else if (c != '\n')
