@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 // The forms, the registry and the fixed device port 23 are shared, so tests run one at a time.
@@ -16,9 +19,20 @@ namespace Zenvato.Tests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
+        static FieldInfo Field(Type t, string name)
+        {
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, All);
+                if (f != null)
+                    return f;
+            }
+            return null;
+        }
+
         public static T Get<T>(object o, string name)
         {
-            FieldInfo f = o.GetType().GetField(name, All);
+            FieldInfo f = Field(o.GetType(), name);
             if (f != null)
                 return (T)f.GetValue(o);
             return (T)o.GetType().GetProperty(name, All).GetValue(o);
@@ -26,7 +40,7 @@ namespace Zenvato.Tests
 
         public static void Set(object o, string name, object value)
         {
-            o.GetType().GetField(name, All).SetValue(o, value);
+            Field(o.GetType(), name).SetValue(o, value);
         }
 
         public static object Call(object o, string name, params object[] args)
@@ -65,10 +79,108 @@ namespace Zenvato.Tests
             {
                 if (DateTime.Now > end)
                     return false;
-                System.Windows.Forms.Application.DoEvents();
+                Application.DoEvents();
                 Thread.Sleep(20);
             }
             return true;
+        }
+    }
+
+    /// <summary>
+    /// Answers the modal windows (dialogs, message boxes) that open on the test's thread, in turn,
+    /// each with the next action given; a nested one is answered while the outer one waits.
+    /// </summary>
+    static class Modal
+    {
+        public static void Answer(params Action<Form>[] actions)
+        {
+            Queue<Action<Form>> todo = new Queue<Action<Form>>(actions);
+            HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
+            t.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && !seen.Contains(x));
+                if (f == null || todo.Count == 0)
+                    return;
+                seen.Add(f);
+                Action<Form> act = todo.Dequeue();
+                if (todo.Count == 0)
+                    t.Stop();
+                act(f);
+            };
+            t.Start();
+        }
+
+        /// <summary>Types the name(s) into a file dialog and presses Open or Save.</summary>
+        public static Action<Form> File(FileDialog d, string names)
+        {
+            return f =>
+            {
+                Priv.Get<ComboBox>(d, "fileNameComboBox").Text = names;
+                Priv.Get<Button>(d, "openSaveButton").PerformClick();
+            };
+        }
+
+        public static Action<Form> Press(string button)
+        {
+            return f => Find<Button>(f, b => b.Text == button).PerformClick();
+        }
+
+        public static readonly Action<Form> Close = f => f.Close();
+
+        public static T Find<T>(Control parent, Func<T, bool> match) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = (c is T && match((T)c)) ? (T)c : Find(c, match);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// The program as a user starts it, with the settings a test needs saved first: the device at
+    /// 127.0.0.1 and the test UDP port.
+    /// </summary>
+    sealed class App : IDisposable
+    {
+        public const int UdpPort = 40124;
+        public readonly main Main;
+
+        public App(int device = 0, bool header = false)
+        {
+            Settings.Device(device, header);
+            Settings.Set("IP", "127.0.0.1");
+            Settings.Set("Port", UdpPort.ToString());
+            Main = new main("");
+            Main.Show();
+        }
+
+        public Net Net { get { return Priv.Get<Net>(Main, "net"); } }
+
+        public TextBox Screen { get { return Priv.Get<TextBox>(Main, "txtMain"); } }
+
+        public string Status(int n) { return Priv.Get<ToolStripStatusLabel>(Main, "toolStripStatusLabel" + n).Text; }
+
+        public void Click(string handler, string sender = null) { Priv.Click(Main, handler, sender); }
+
+        public void Connect()
+        {
+            Click("connectToolStripMenuItem_Click");
+            Assert.Equal("Connect Status: Connected", Status(1));
+        }
+
+        public void Type(char c)
+        {
+            Priv.Call(Main, "txtMain_KeyPress", Screen, new KeyPressEventArgs(c));
+        }
+
+        public void Dispose()
+        {
+            Main.Close();
+            Main.Dispose();
         }
     }
 
