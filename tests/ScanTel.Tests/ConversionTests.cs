@@ -251,7 +251,7 @@ namespace Zenvato.Tests
             {
                 Mps(new Bin(), 93, 1, 16, true).Save(dir.File("u1.dat"));
                 Mps(new Bin(), 93, 1, 16, true).Save(dir.File("u2.dat"));
-                Modal.Answer(Modal.File(app.Main.rfd, "\"" + dir.File("u1.dat") + "\" \"" + dir.File("u2.dat") + "\""), Modal.Press("Close"), Modal.Press("Close"));
+                Modal.Answer(Modal.File(app.Main.rfd, dir.File("u1.dat"), dir.File("u2.dat")), Modal.Press("Close"), Modal.Press("Close"));
                 app.Click("openFileToConvertToolStripMenuItem_Click");
                 Assert.True(File.Exists(dir.File("u1.CSV")));
                 Assert.True(File.Exists(dir.File("u2.CSV")));

@@ -94,26 +94,37 @@ namespace Zenvato.Tests
     {
         public static void Answer(params Action<Form>[] actions)
         {
-            Queue<Action<Form>> todo = new Queue<Action<Form>>(actions);
-            HashSet<Form> seen = new HashSet<Form>(Application.OpenForms.Cast<Form>());
+            Next(new Queue<Action<Form>>(actions), new HashSet<Form>(Application.OpenForms.Cast<Form>()));
+        }
+
+        // Mono does not re-enter a timer's Tick, so each window gets a timer of its own.
+        static void Next(Queue<Action<Form>> todo, HashSet<Form> seen)
+        {
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += (s, e) =>
             {
+                Console.WriteLine("TICK " + string.Join(";", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + "/" + x.Visible + "/" + x.Modal + "/" + seen.Contains(x))));
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && !seen.Contains(x));
-                if (f == null || todo.Count == 0)
+                if (f == null)
                     return;
+                t.Stop();
                 seen.Add(f);
                 Action<Form> act = todo.Dequeue();
-                if (todo.Count == 0)
-                    t.Stop();
+                if (todo.Count > 0)
+                    Next(todo, seen);
                 act(f);
             };
             t.Start();
         }
 
-        /// <summary>Types the name(s) into a file dialog and presses Open or Save.</summary>
-        public static Action<Form> File(FileDialog d, string names)
+        /// <summary>
+        /// Opens a file dialog in the folder of the files (Mono's would start in a folder that the
+        /// test's home may lack), types their names and presses Open or Save.
+        /// </summary>
+        public static Action<Form> File(FileDialog d, params string[] files)
         {
+            d.InitialDirectory = System.IO.Path.GetDirectoryName(files[0]);
+            string names = files.Length == 1 ? files[0] : string.Join(" ", files.Select(n => "\"" + n + "\""));
             return f =>
             {
                 Priv.Get<ComboBox>(d, "fileNameComboBox").Text = names;
