@@ -92,7 +92,7 @@ namespace Zenvato
                 }
             }
             fileSupport.SetLogDir(sFolder);
-            fileSupport.Log("Start units " + string.Join(" ", new List<string>(files.Keys).ToArray()) + " port " + nPort + " folder " + sFolder);
+            fileSupport.Log("Start units " + string.Join(" ", files.Keys) + " port " + nPort + " folder " + sFolder);
             bRunning = true;
             udpThread = new Thread(UdpReceiveLoop);
             udpThread.IsBackground = true;
