@@ -71,21 +71,25 @@ namespace Zenvato
             // 
             // btnColor1
             // 
+            this.btnColor1.BackColor = System.Drawing.Color.Blue;
+            this.btnColor1.ForeColor = System.Drawing.Color.White;
             this.btnColor1.Location = new System.Drawing.Point(15, 76);
             this.btnColor1.Name = "btnColor1";
             this.btnColor1.Size = new System.Drawing.Size(100, 25);
             this.btnColor1.TabIndex = 2;
             this.btnColor1.Text = "Even Row Color";
-            this.btnColor1.Click += new System.EventHandler(this.btnColor1_Click);
+            this.btnColor1.Click += new System.EventHandler(this.btnColor_Click);
             // 
             // btnColor2
             // 
+            this.btnColor2.BackColor = System.Drawing.Color.Black;
+            this.btnColor2.ForeColor = System.Drawing.Color.White;
             this.btnColor2.Location = new System.Drawing.Point(120, 76);
             this.btnColor2.Name = "btnColor2";
             this.btnColor2.Size = new System.Drawing.Size(100, 25);
             this.btnColor2.TabIndex = 3;
             this.btnColor2.Text = "Odd Row Color";
-            this.btnColor2.Click += new System.EventHandler(this.btnColor2_Click);
+            this.btnColor2.Click += new System.EventHandler(this.btnColor_Click);
             // 
             // btnOk
             // 

@@ -10,16 +10,13 @@ namespace Zenvato
     /// </summary>
     public partial class BarGraphSetUp : Form
     {
-        public Color Color1 { get; set; }
-        public Color Color2 { get; set; }
+        // The colours are those the two buttons show.
+        public Color Color1 { get { return btnColor1.BackColor; } }
+        public Color Color2 { get { return btnColor2.BackColor; } }
 
         public BarGraphSetUp()
         {
             InitializeComponent();
-            Color1 = Color.Blue;
-            Color2 = Color.Black;
-            btnColor1.BackColor = Color1;
-            btnColor2.BackColor = Color2;
         }
 
         public int getChan()
@@ -35,23 +32,13 @@ namespace Zenvato
             return (int)numDwell.Value;
         }
 
-        private void btnColor1_Click(object sender, EventArgs e)
+        private void btnColor_Click(object sender, EventArgs e)
         {
-            colorDialog1.Color = Color1;
+            Button btn = (Button)sender;
+            colorDialog1.Color = btn.BackColor;
             if (colorDialog1.ShowDialog() == DialogResult.OK)
             {
-                Color1 = colorDialog1.Color;
-                btnColor1.BackColor = Color1;
-            }
-        }
-
-        private void btnColor2_Click(object sender, EventArgs e)
-        {
-            colorDialog1.Color = Color2;
-            if (colorDialog1.ShowDialog() == DialogResult.OK)
-            {
-                Color2 = colorDialog1.Color;
-                btnColor2.BackColor = Color2;
+                btn.BackColor = colorDialog1.Color;
             }
         }
 
