@@ -38,11 +38,6 @@ namespace Zenvato.Tests
             return (T)o.GetType().GetProperty(name, All).GetValue(o);
         }
 
-        public static void Set(object o, string name, object value)
-        {
-            Field(o.GetType(), name).SetValue(o, value);
-        }
-
         public static object Call(object o, string name, params object[] args)
         {
             return o.GetType().GetMethod(name, All).Invoke(o, args);
