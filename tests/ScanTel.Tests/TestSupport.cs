@@ -98,7 +98,6 @@ namespace Zenvato.Tests
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += (s, e) =>
             {
-                Console.WriteLine("TICK " + string.Join(";", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + "/" + x.Visible + "/" + x.Modal + "/" + seen.Contains(x))));
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.Modal && !seen.Contains(x));
                 if (f == null)
                     return;
