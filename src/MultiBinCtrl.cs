@@ -76,10 +76,7 @@ namespace Zenvato
                     unit.EndConnect(ar);
                     Send(unit, "SCAN\r");
                     string sFile = Path.Combine(sFolder, sAddress + ".dat");
-                    if (File.Exists(sFile))
-                    {
-                        File.Delete(sFile);
-                    }
+                    // File.Create replaces any old capture of the unit.
                     files[sAddress] = File.Create(sFile);
                     byteCounts[sAddress] = 0;
                     units.Add(unit);
