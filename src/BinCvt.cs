@@ -77,14 +77,28 @@ namespace Zenvato
         private void ConvertDsaFile()
         {
             AppendText("Converting file for DSA\r\n");
-            FileStream fStream = System.IO.File.OpenRead(sDataFile);
-            BinaryReader br = new BinaryReader(fStream);
-            // Only the first two bytes are peeked, read little-endian as a UInt16, to decide the
-            // layout. The file is closed again so that the chosen converter reopens it from offset
-            // 0.
-            UInt16 packetId = br.ReadUInt16();
-            br.Close();
-            fStream.Close();
+            FileStream fStream = null;
+            UInt16 packetId;
+            try
+            {
+                fStream = System.IO.File.OpenRead(sDataFile);
+                BinaryReader br = new BinaryReader(fStream);
+                // Only the first two bytes are peeked, read little-endian as a UInt16, to decide
+                // the layout. The file is closed again so that the chosen converter reopens it from
+                // offset 0. A missing file, or one shorter than two bytes, is reported instead.
+                packetId = br.ReadUInt16();
+                br.Close();
+            }
+            catch
+            {
+                AppendText("ERROR: Reading input binary file :" + sDataFile + "\r\n");
+                return;
+            }
+            finally
+            {
+                if (fStream != null)
+                    fStream.Close();
+            }
             // A leading word of 512 marks the 5000-series layout. Anything else falls back to the
             // older DSA or DSA-PTP parser.
             if(PACKET_TYPE_5000_SERIES == packetId)
@@ -97,11 +111,25 @@ namespace Zenvato
         private void ConvertDtsFile()
         {
             AppendText("Converting file for DTS\r\n");
-            FileStream fStream = System.IO.File.OpenRead(sDataFile);
-            BinaryReader br = new BinaryReader(fStream);
-            UInt16 packetId = br.ReadUInt16();
-            br.Close();
-            fStream.Close();
+            FileStream fStream = null;
+            UInt16 packetId;
+            try
+            {
+                fStream = System.IO.File.OpenRead(sDataFile);
+                BinaryReader br = new BinaryReader(fStream);
+                packetId = br.ReadUInt16();
+                br.Close();
+            }
+            catch
+            {
+                AppendText("ERROR: Reading input binary file :" + sDataFile + "\r\n");
+                return;
+            }
+            finally
+            {
+                if (fStream != null)
+                    fStream.Close();
+            }
             // The same 512 marker splits DTS files between the 5000-series layout and the
             // 3000/4000-series layout.
             if (PACKET_TYPE_5000_SERIES == packetId)
@@ -240,7 +268,7 @@ namespace Zenvato
             {
                 // Any existing CSV is deleted first, because File.OpenWrite does not truncate.
                 // Writing over a longer old file would otherwise leave its tail at the end.
-                szOutFile = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0] + ".CSV";
+                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
@@ -266,6 +294,8 @@ namespace Zenvato
             {
                 AppendText("ERROR: Opening input binary file :" + sDataFile + "\r\n");
                 AppendText(ex.ToString());
+                dataWriter.Close();
+                File.Delete(szOutFile);
                 return;
             }
             try
@@ -343,8 +373,8 @@ namespace Zenvato
                 try
                 {
                     //The following line will always assume the file is named *.dat!
-                    saTest = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
-                    sa[j] = saTest[0] + "_" + j + ".CSV";
+                    saTest = Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
+                    sa[j] = Path.Combine(Path.GetDirectoryName(sDataFile), saTest[0]) + "_" + j + ".CSV";
                     if(File.Exists(sa[j]))
                         File.Delete(sa[j]);
                     outFileStream[j] = File.OpenWrite(sa[j]);
@@ -389,6 +419,11 @@ namespace Zenvato
             catch
             {
                 AppendText("ERROR: Opening input binary file :" + sDataFile + "\r\n");
+                for (int i = 0; i < 8; ++i)
+                {
+                    dataWriter[i].Close();
+                    File.Delete(sa[i]);
+                }
                 return;
             }
 
@@ -637,128 +672,136 @@ namespace Zenvato
 		private void ConvertBinaryScanHeader(BinaryReader br, string sDataFile)
 		{
 			string[] saTest = new string[10];
-			saTest = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
-			string sOutFileName = saTest[0] + ".TXT";
+			saTest = Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
+			string sOutFileName = Path.Combine(Path.GetDirectoryName(sDataFile), saTest[0]) + ".TXT";
 			if(File.Exists(sOutFileName))
 				File.Delete(sOutFileName);
 			Stream outFileStream = File.OpenWrite(sOutFileName);
 			StreamWriter dataWriter = new StreamWriter(outFileStream);
 			string sOut;
-            ScanHeader sh = new ScanHeader();
-            sh.sBhSize = br.ReadUInt16();     //Size of binary header 
-            sOut = "Size: " + sh.sBhSize + "\r\n";
-            dataWriter.Write(sOut);
-            if (bDebug)
-                AppendText(sOut);
-
-            sh.cDate = new byte[20];
-			// The date and time are fixed-width ASCII fields of 10 and 8 bytes. GetString decodes
-			// exactly that many bytes, so a short read at end of file throws here.
-			sh.cDate = br.ReadBytes(10);      //Date
-			sOut = "Date: " + System.Text.Encoding.ASCII.GetString(sh.cDate,0,10) + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.cTime = new byte[20];
-			sh.cTime = br.ReadBytes(8);      //Time
-			sOut = "Time: " + System.Text.Encoding.ASCII.GetString(sh.cTime,0,8) + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.ulFps = new uint[8];
-			for(int i=0;i<8;++i)
+			try
 			{
-				sh.ulFps[i] = br.ReadUInt32();    //Update Rate ( 8 channels )
-				sOut = "FPS" + Convert.ToString(i + 1) + ": " + sh.ulFps[i] + "\r\n";
+                ScanHeader sh = new ScanHeader();
+                sh.sBhSize = br.ReadUInt16();     //Size of binary header 
+                sOut = "Size: " + sh.sBhSize + "\r\n";
+                dataWriter.Write(sOut);
+                if (bDebug)
+                    AppendText(sOut);
+
+                sh.cDate = new byte[20];
+				// The date and time are fixed-width ASCII fields of 10 and 8 bytes. GetString decodes
+				// exactly that many bytes, so a short read at end of file throws here.
+				sh.cDate = br.ReadBytes(10);      //Date
+				sOut = "Date: " + System.Text.Encoding.ASCII.GetString(sh.cDate,0,10) + "\r\n";
                 dataWriter.Write(sOut);
 				if(bDebug)
 					AppendText(sOut);
-			}
 
-            sh.usAvg = new ushort[8];   
-			for(int i=0;i<8;++i)
-			{
-				sh.usAvg[i] = br.ReadUInt16();    //Average count ( 8 channels )
-				sOut = "AVG" + Convert.ToString(i + 1) + ": " + sh.usAvg[i] + "\r\n";
+                sh.cTime = new byte[20];
+				sh.cTime = br.ReadBytes(8);      //Time
+				sOut = "Time: " + System.Text.Encoding.ASCII.GetString(sh.cTime,0,8) + "\r\n";
                 dataWriter.Write(sOut);
 				if(bDebug)
 					AppendText(sOut);
-			}
 
-            sh.ulNumChan = new ushort[8];
-			for(int i=0;i<8;++i)
-			{
-				sh.ulNumChan[i] = br.ReadUInt16();   //Active channels
-                sOut = "NumChan" + Convert.ToString(i + 1) + ": " + sh.ulNumChan[i] + "\r\n";
+                sh.ulFps = new uint[8];
+				for(int i=0;i<8;++i)
+				{
+					sh.ulFps[i] = br.ReadUInt32();    //Update Rate ( 8 channels )
+					sOut = "FPS" + Convert.ToString(i + 1) + ": " + sh.ulFps[i] + "\r\n";
+                    dataWriter.Write(sOut);
+					if(bDebug)
+						AppendText(sOut);
+				}
+
+                sh.usAvg = new ushort[8];   
+				for(int i=0;i<8;++i)
+				{
+					sh.usAvg[i] = br.ReadUInt16();    //Average count ( 8 channels )
+					sOut = "AVG" + Convert.ToString(i + 1) + ": " + sh.usAvg[i] + "\r\n";
+                    dataWriter.Write(sOut);
+					if(bDebug)
+						AppendText(sOut);
+				}
+
+                sh.ulNumChan = new ushort[8];
+				for(int i=0;i<8;++i)
+				{
+					sh.ulNumChan[i] = br.ReadUInt16();   //Active channels
+                    sOut = "NumChan" + Convert.ToString(i + 1) + ": " + sh.ulNumChan[i] + "\r\n";
+                    dataWriter.Write(sOut);
+                    if (bDebug)
+						AppendText(sOut);
+				}
+
+                // The period is stored as a float and truncated toward zero to whole milliseconds. For
+                // example, 12.9 is written as 12.
+                sh.ulPeriod = (uint)br.ReadSingle();   //Scan period in ms
+				sOut = "Period: " + sh.ulPeriod + "\r\n";
                 dataWriter.Write(sOut);
-                if (bDebug)
+				if(bDebug)
 					AppendText(sOut);
-			}
 
-            // The period is stored as a float and truncated toward zero to whole milliseconds. For
-            // example, 12.9 is written as 12.
-            sh.ulPeriod = (uint)br.ReadSingle();   //Scan period in ms
-			sOut = "Period: " + sh.ulPeriod + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.usAdTrig = br.ReadUInt16();    //AD trigger ratio
-			sOut = "AdTrig: " + sh.usAdTrig + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.usAdCor = br.ReadUInt16();     //AD correction ratio
-			sOut = "AdCor: " + sh.usAdCor + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-
-            sh.fCvtUnits = br.ReadSingle();    // Conversion from custom units to PSI
-			sOut = "Convert Units: " + sh.fCvtUnits + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.fMaxEu = br.ReadSingle();        // Desired max EU for plot axis
-			sOut = "MaxEu: " + sh.fMaxEu + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-            sh.fMinEu = br.ReadSingle();         // Desired min EU for plot axis
-			sOut = "MinEu: " + sh.fMinEu + "\r\n";
-            dataWriter.Write(sOut);
-			if(bDebug)
-				AppendText(sOut);
-
-
-            sh.usMSN = new ushort[8];
-			for(int i=0;i<8;++i)
-			{
-				sh.usMSN[i] = br.ReadUInt16();    //Module serial number ( 8 )
-                sOut = "Module Serial Number" + Convert.ToString(i + 1) + ": " + sh.usMSN[i] + "\r\n";
+                sh.usAdTrig = br.ReadUInt16();    //AD trigger ratio
+				sOut = "AdTrig: " + sh.usAdTrig + "\r\n";
                 dataWriter.Write(sOut);
-                if (bDebug)
+				if(bDebug)
 					AppendText(sOut);
-			}
 
-            sh.usNumChan = new ushort[8];
-			for(int i=0;i<8;++i)
-			{
-				sh.usNumChan[i] = br.ReadUInt16();   //Number of channels ( 8 )
-                sOut = "Number of channels" + Convert.ToString(i + 1) + ": " + sh.usNumChan[i] + "\r\n";
+                sh.usAdCor = br.ReadUInt16();     //AD correction ratio
+				sOut = "AdCor: " + sh.usAdCor + "\r\n";
                 dataWriter.Write(sOut);
-                if (bDebug)
+				if(bDebug)
 					AppendText(sOut);
-			}
 
-			dataWriter.Close();
-			outFileStream.Close();
+
+                sh.fCvtUnits = br.ReadSingle();    // Conversion from custom units to PSI
+				sOut = "Convert Units: " + sh.fCvtUnits + "\r\n";
+                dataWriter.Write(sOut);
+				if(bDebug)
+					AppendText(sOut);
+
+                sh.fMaxEu = br.ReadSingle();        // Desired max EU for plot axis
+				sOut = "MaxEu: " + sh.fMaxEu + "\r\n";
+                dataWriter.Write(sOut);
+				if(bDebug)
+					AppendText(sOut);
+
+                sh.fMinEu = br.ReadSingle();         // Desired min EU for plot axis
+				sOut = "MinEu: " + sh.fMinEu + "\r\n";
+                dataWriter.Write(sOut);
+				if(bDebug)
+					AppendText(sOut);
+
+
+                sh.usMSN = new ushort[8];
+				for(int i=0;i<8;++i)
+				{
+					sh.usMSN[i] = br.ReadUInt16();    //Module serial number ( 8 )
+                    sOut = "Module Serial Number" + Convert.ToString(i + 1) + ": " + sh.usMSN[i] + "\r\n";
+                    dataWriter.Write(sOut);
+                    if (bDebug)
+						AppendText(sOut);
+				}
+
+                sh.usNumChan = new ushort[8];
+				for(int i=0;i<8;++i)
+				{
+					sh.usNumChan[i] = br.ReadUInt16();   //Number of channels ( 8 )
+                    sOut = "Number of channels" + Convert.ToString(i + 1) + ": " + sh.usNumChan[i] + "\r\n";
+                    dataWriter.Write(sOut);
+                    if (bDebug)
+						AppendText(sOut);
+				}
+
+			}
+			finally
+			{
+				// A file shorter than the header throws from a read above; the text file is
+				// still closed.
+				dataWriter.Close();
+				outFileStream.Close();
+			}
 		}
         #endregion RADSCAN
 
@@ -774,7 +817,7 @@ namespace Zenvato
                 StreamWriter dataWriter;
                 try
                 {
-                    szOutFile = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0] + ".CSV";
+                    szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
                     if (File.Exists(szOutFile))
                         File.Delete(szOutFile);
                     // StreamWriter with append = false truncates the file itself, so this path
@@ -792,14 +835,14 @@ namespace Zenvato
                 BinaryReader br;
                 try
                 {
-                    // File.Open with FileMode.Open requests read and write access, unlike
-                    // File.OpenRead in the other converters.
-                    br = new System.IO.BinaryReader(System.IO.File.Open(sDataFile, System.IO.FileMode.Open));
+                    br = new System.IO.BinaryReader(System.IO.File.OpenRead(sDataFile));
                     AppendText("Opened binary file :" + sDataFile + "\r\n");
                 }
                 catch
                 {
                     AppendText("ERROR: Opening input binary file :" + sDataFile + "\r\n");
+                    dataWriter.Close();
+                    File.Delete(szOutFile);
                     return;
                 }
                 // PeekChar decodes a character through the reader's encoding without advancing. A
@@ -862,167 +905,174 @@ namespace Zenvato
             int iNum = 0;    // number of frames converted
 
             // This loop stops when PeekChar reports end of stream. A packet truncated partway
-            // through still throws from its reads, and that propagates to the outer catch in
-            // ConvertDsaOrDsaPtpFile.
-            while (br.PeekChar() != -1)
+            // through throws from its reads, and the catch below ends the loop there.
+            try
             {
-                scan.iPacketType = br.ReadUInt16();     //should be 9
-                if (bDebug)
-                    AppendText("Packet type " + scan.iPacketType + "\r\n");
-                scan.iPad1 = br.ReadUInt16();
-                if (bDebug)
-                    AppendText("Packet type " + scan.iPacketType + "\r\n");
-
-                scan.lFrameNum = br.ReadUInt32();
-                if (bDebug)
-                    AppendText("Converting frame " + scan.lFrameNum + "\r\n");
-                // Payload depends on the type word. Type 4 holds 16 int16 pressures and 16 int16
-                // temperatures, 64 bytes. Type 5 holds float pressures and int16 temperatures, 96
-                // bytes. Types 6 and 7 are like 4 and 5 plus two time words, 72 and 104 bytes.
-                // Type 9 holds float pressures and float temperatures, 128 bytes.
-                if (scan.iPacketType == 4)
+                while (br.PeekChar() != -1)
                 {
-                    for (int i = 0; i < 16; i++)
+                    scan.iPacketType = br.ReadUInt16();     //should be 9
+                    if (bDebug)
+                        AppendText("Packet type " + scan.iPacketType + "\r\n");
+                    scan.iPad1 = br.ReadUInt16();
+                    if (bDebug)
+                        AppendText("Packet type " + scan.iPacketType + "\r\n");
+
+                    scan.lFrameNum = br.ReadUInt32();
+                    if (bDebug)
+                        AppendText("Converting frame " + scan.lFrameNum + "\r\n");
+                    // Payload depends on the type word. Type 4 holds 16 int16 pressures and 16 int16
+                    // temperatures, 64 bytes. Type 5 holds float pressures and int16 temperatures, 96
+                    // bytes. Types 6 and 7 are like 4 and 5 plus two time words, 72 and 104 bytes.
+                    // Type 9 holds float pressures and float temperatures, 128 bytes.
+                    if (scan.iPacketType == 4)
                     {
-                        scan.iPres[i] = br.ReadInt16();
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iPres[i] = br.ReadInt16();
+                        }
+
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iTemp[i] = br.ReadInt16();
+                        }
+                    }
+                    else if (scan.iPacketType == 5)
+                    {
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.fPres[i] = br.ReadSingle();
+                        }
+
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iTemp[i] = br.ReadInt16();
+                        }
+                    }
+                    else if (scan.iPacketType == 6)
+                    {
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iPres[i] = br.ReadInt16();
+                        }
+
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iTemp[i] = br.ReadInt16();
+                        }
+
+                        scan.lTime = br.ReadUInt32();
+                        scan.lTimeUnits = br.ReadUInt32();
+                    }
+                    else if (scan.iPacketType == 7)
+                    {
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.fPres[i] = br.ReadSingle();
+                        }
+
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.iTemp[i] = br.ReadInt16();
+                        }
+
+                        scan.lTime = br.ReadUInt32();
+                        scan.lTimeUnits = br.ReadUInt32();
+                    }
+                    else if (scan.iPacketType == 9)
+                    {
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.fPres[i] = br.ReadSingle();
+                        }
+
+                        for (int i = 0; i < 16; i++)
+                        {
+                            scan.fTemp[i] = br.ReadSingle();
+                        }
+                    }
+                    else
+                    {
+                        // For an unknown type no payload is read, so the next packet header is taken
+                        // from the bytes that follow. The row is still written, using whatever values
+                        // remain from the previous packet.
+                        AppendText("ERROR: File frame " + scan.lFrameNum + " invalid packet type\r\n");
                     }
 
-                    for (int i = 0; i < 16; i++)
+                    // Plain DSA frames are expected to start at 0 and increase by one per packet.
+                    if (iNum != scan.lFrameNum)
                     {
-                        scan.iTemp[i] = br.ReadInt16();
-                    }
-                }
-                else if (scan.iPacketType == 5)
-                {
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.fPres[i] = br.ReadSingle();
+                        ++iErrors;
+                        AppendText("ERROR: File frame " + scan.lFrameNum + " does not match expected frame " + iNum + "\r\n");
                     }
 
-                    for (int i = 0; i < 16; i++)
+                    if (scan.lFrameNum == 0)
                     {
-                        scan.iTemp[i] = br.ReadInt16();
-                    }
-                }
-                else if (scan.iPacketType == 6)
-                {
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.iPres[i] = br.ReadInt16();
-                    }
+                        sw.Write("Frame");
+                        if (scan.iPacketType == 6 || scan.iPacketType == 7)
+                        {
+                            // A time-units word of 1 labels the column in milliseconds, and any other
+                            // value labels it in microseconds. The label comes from frame 0 only.
+                            if (scan.lTimeUnits == 1)
+                            {
+                                sw.Write(",Time (ms)");
+                            }
+                            else
+                            {
+                                sw.Write(",Time (us)");
+                            }
+                        }
 
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.iTemp[i] = br.ReadInt16();
-                    }
-
-                    scan.lTime = br.ReadUInt32();
-                    scan.lTimeUnits = br.ReadUInt32();
-                }
-                else if (scan.iPacketType == 7)
-                {
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.fPres[i] = br.ReadSingle();
+                        for (int i = 1; i < 17; i++)
+                            sw.Write(",P" + i);
+                        
+                        for (int i = 1; i < 17; i++)
+                            sw.Write(",T" + i);
+                        sw.Write("\r\n");
                     }
 
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.iTemp[i] = br.ReadInt16();
-                    }
+                    sw.Write(scan.lFrameNum);
 
-                    scan.lTime = br.ReadUInt32();
-                    scan.lTimeUnits = br.ReadUInt32();
-                }
-                else if (scan.iPacketType == 9)
-                {
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.fPres[i] = br.ReadSingle();
-                    }
-
-                    for (int i = 0; i < 16; i++)
-                    {
-                        scan.fTemp[i] = br.ReadSingle();
-                    }
-                }
-                else
-                {
-                    // For an unknown type no payload is read, so the next packet header is taken
-                    // from the bytes that follow. The row is still written, using whatever values
-                    // remain from the previous packet.
-                    AppendText("ERROR: File frame " + scan.lFrameNum + " invalid packet type\r\n");
-                }
-
-                // Plain DSA frames are expected to start at 0 and increase by one per packet.
-                if (iNum != scan.lFrameNum)
-                {
-                    ++iErrors;
-                    AppendText("ERROR: File frame " + scan.lFrameNum + " does not match expected frame " + iNum + "\r\n");
-                }
-
-                if (scan.lFrameNum == 0)
-                {
-                    sw.Write("Frame");
                     if (scan.iPacketType == 6 || scan.iPacketType == 7)
                     {
-                        // A time-units word of 1 labels the column in milliseconds, and any other
-                        // value labels it in microseconds. The label comes from frame 0 only.
-                        if (scan.lTimeUnits == 1)
-                        {
-                            sw.Write(",Time (ms)");
-                        }
-                        else
-                        {
-                            sw.Write(",Time (us)");
-                        }
+                        sw.Write("," + scan.lTime);
                     }
 
-                    for (int i = 1; i < 17; i++)
-                        sw.Write(",P" + i);
-                        
-                    for (int i = 1; i < 17; i++)
-                        sw.Write(",T" + i);
+                    // These type lists must agree with the read branches above, so that each row
+                    // prints the array that was actually filled for its type.
+                    if (scan.iPacketType == 5 || scan.iPacketType == 7 || scan.iPacketType == 9)
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.fPres[i]);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.iPres[i]);
+                    }
+
+                    if (scan.iPacketType == 9)
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.fTemp[i]);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.iTemp[i]);
+                    }
+
                     sw.Write("\r\n");
+
+                    ++iNum;
+
+                    if (bDebug)
+                        AppendText("Frame talley  Inc'ed to " + iNum + "\r\n");
                 }
-
-                sw.Write(scan.lFrameNum);
-
-                if (scan.iPacketType == 6 || scan.iPacketType == 7)
-                {
-                    sw.Write("," + scan.lTime);
-                }
-
-                // These type lists must agree with the read branches above, so that each row
-                // prints the array that was actually filled for its type.
-                if (scan.iPacketType == 5 || scan.iPacketType == 7 || scan.iPacketType == 9)
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.fPres[i]);
-                }
-                else
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.iPres[i]);
-                }
-
-                if (scan.iPacketType == 9)
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.fTemp[i]);
-                }
-                else
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.iTemp[i]);
-                }
-
-                sw.Write("\r\n");
-
-                ++iNum;
-
-                if (bDebug)
-                    AppendText("Frame talley  Inc'ed to " + iNum + "\r\n");
+            }
+            catch (EndOfStreamException)
+            {
+                // A packet cut short at the end of the file ends the loop. The frames read
+                // before it are kept and counted.
             }
             return (iNum, iErrors);
         }
@@ -1032,232 +1082,240 @@ namespace Zenvato
             int iErrors = 0; // number of file read or write errors
             int iNum = 0;    // number of frames converted
 
-            while(br.PeekChar() != -1)
+            try
             {
-                // A DSA-PTP packet has a fixed 48-byte header: twelve 4-byte words before the
-                // channel data. The data is followed by four PTP words. Each packet is 48 + 128 +
-                // 16 = 192 bytes, whether its values are floats or raw integers.
-                scan.lPacketType = br.ReadUInt32();     // packet type
-                if (bDebug)
-                    AppendText("Packet type " + scan.lPacketType + "\r\n");
-                scan.lPacketSize = br.ReadUInt32();     // packet size
-                scan.lFrameNum = br.ReadUInt32();     // frame number
-
-                if (bDebug)
-                    AppendText("Converting frame " + scan.lFrameNum + "\r\n");
-                scan.lAvg = br.ReadUInt32();     // averaging count "%i"
-                scan.fRate = br.ReadSingle();    // frame rate in Hertz "%.f"
-                scan.lSpare = br.ReadUInt32();
-                scan.lUnitCode = br.ReadUInt32();     // engineering unit code <0-26>
-                scan.fUnitCvt = br.ReadSingle();    // conversion from psi to unit
-                scan.ulPtpStartSec = br.ReadUInt32();     // PTP start in seconds
-                scan.ulPtpStartNSec = br.ReadUInt32();     // PTP start in nanoseconds
-                scan.ulPtpLastUpdate = br.ReadUInt32();     // PTP last update in microseconds
-                // Unit code 27 means raw counts stored as int32, and every other code means
-                // engineering-unit floats. The same test chooses which arrays are printed below.
-                if (scan.lUnitCode != 27)           //not RAW units
+                while(br.PeekChar() != -1)
                 {
-                    // In the file, temperatures come before pressures. The CSV writes pressures
-                    // first, so the order of reading and the order of writing must be kept
-                    // separate.
-                    for (int i = 0; i < 16; i++)
-                        scan.fTemp[i] = br.ReadSingle();    // temperature values
-                    for (int i = 0; i < 16; i++)
-                        scan.fPress[i] = br.ReadSingle();   // pressure values
-                }
-                else    //RAW units
-                {
-                    for (int i = 0; i < 16; i++)
-                        scan.lTemp[i] = br.ReadInt32();    // temperature values
-                    for (int i = 0; i < 16; i++)
-                        scan.lPress[i] = br.ReadInt32();   // pressure values
-                }
-                scan.ulPtpFrameSec = br.ReadUInt32();     // PTP frame sampled in seconds
-                scan.ulPtpFrameNSec = br.ReadUInt32();     // PTP frame sampled in nanoseconds
-                scan.ulXTrigTimeSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in seconds
-                scan.ulXTrigTimeNSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in nanoseconds
+                    // A DSA-PTP packet has a fixed 48-byte header: twelve 4-byte words before the
+                    // channel data. The data is followed by four PTP words. Each packet is 48 + 128 +
+                    // 16 = 192 bytes, whether its values are floats or raw integers.
+                    scan.lPacketType = br.ReadUInt32();     // packet type
+                    if (bDebug)
+                        AppendText("Packet type " + scan.lPacketType + "\r\n");
+                    scan.lPacketSize = br.ReadUInt32();     // packet size
+                    scan.lFrameNum = br.ReadUInt32();     // frame number
 
-                if (iNum != scan.lFrameNum)
-                {
-                    ++iErrors;
-                    AppendText("ERROR: File frame " + scan.lFrameNum + " does not match expected frame " + iNum + "\r\n");
-                }
-
-
-                // The preamble of rate, units, conversion factor and start date and time is
-                // written once, at frame 0. Codes outside 0..27 are labelled UNKNOWN.
-                if (scan.lFrameNum == 0)
-                {
-                    sw.Write("Rate");
-                    sw.Write("," + scan.fRate);
-                    sw.Write("\r\n");
-                    sw.Write("Units");
-                    switch(scan.lUnitCode)
+                    if (bDebug)
+                        AppendText("Converting frame " + scan.lFrameNum + "\r\n");
+                    scan.lAvg = br.ReadUInt32();     // averaging count "%i"
+                    scan.fRate = br.ReadSingle();    // frame rate in Hertz "%.f"
+                    scan.lSpare = br.ReadUInt32();
+                    scan.lUnitCode = br.ReadUInt32();     // engineering unit code <0-26>
+                    scan.fUnitCvt = br.ReadSingle();    // conversion from psi to unit
+                    scan.ulPtpStartSec = br.ReadUInt32();     // PTP start in seconds
+                    scan.ulPtpStartNSec = br.ReadUInt32();     // PTP start in nanoseconds
+                    scan.ulPtpLastUpdate = br.ReadUInt32();     // PTP last update in microseconds
+                    // Unit code 27 means raw counts stored as int32, and every other code means
+                    // engineering-unit floats. The same test chooses which arrays are printed below.
+                    if (scan.lUnitCode != 27)           //not RAW units
                     {
-                        case 0:         //PSI;
-                            sw.Write(",PSI");
-                            break;
-                        case 1:         //ATM;
-                            sw.Write(",ATM");
-                            break;
-                        case 2:         //BAR;
-                            sw.Write(",BAR");
-                            break;
-                        case 3:         //CMHG
-                            sw.Write(",CMHG");
-                            break;
-                        case 4:         //CMH2O;
-                            sw.Write(",CMH2O");
-                            break;
-                        case 5:         //DECIBAR;
-                            sw.Write(",DECIBAR");
-                            break;
-                        case 6:         //FTH2O;
-                            sw.Write(",FTH2O");
-                            break;
-                        case 7:         //GCM2;
-                            sw.Write(",GCM2");
-                            break;
-                        case 8:         //INHG;
-                            sw.Write(",INHG");
-                            break;
-                        case 9:         //INH2O;
-                            sw.Write(",INH2O");
-                            break;
-                        case 10:        //KNM2;
-                            sw.Write(",KNM2");
-                            break;
-                        case 11:        //KGM2;
-                            sw.Write(",KGM2");
-                            break;
-                        case 12:        //KGCM2;
-                            sw.Write(",KGCM2");
-                            break;
-                        case 13:        //KPA;
-                            sw.Write(",KPA");
-                            break;
-                        case 14:        //KIPIN2;
-                            sw.Write(",KIPIN2");
-                            break;
-                        case 15:        //MPA;
-                            sw.Write(",MPA");
-                            break;
-                        case 16:        //MBAR;
-                            sw.Write(",MBAR");
-                            break;
-                        case 17:        //MH2O;
-                            sw.Write(",MH2O");
-                            break;
-                        case 18:        //MMHG;
-                            sw.Write(",MMHG");
-                            break;
-                        case 19:        //NM2
-                            sw.Write(",NM2");
-                            break;
-                        case 20:        //NCM2;
-                            sw.Write(",NCM2");
-                            break;
-                        case 21:        //OZIN2;
-                            sw.Write(",OZIN2");
-                            break;
-                        case 22:        //OZFT2;
-                            sw.Write(",OZFT2");
-                            break;
-                        case 23:        //PA;
-                            sw.Write(",PA");
-                            break;
-                        case 24:        //PSF;
-                            sw.Write(",PSF");
-                            break;
-                        case 25:        //TORR;
-                            sw.Write(",TORR");
-                            break;
-                        case 26:        //USER;
-                            sw.Write(",USER");
-                            break;
-                        case 27:        //RAW;
-                            sw.Write(",RAW");
-                            break;
-                        default:
-                            sw.Write(",UNKNOWN");
-                            break;
-                    } 
+                        // In the file, temperatures come before pressures. The CSV writes pressures
+                        // first, so the order of reading and the order of writing must be kept
+                        // separate.
+                        for (int i = 0; i < 16; i++)
+                            scan.fTemp[i] = br.ReadSingle();    // temperature values
+                        for (int i = 0; i < 16; i++)
+                            scan.fPress[i] = br.ReadSingle();   // pressure values
+                    }
+                    else    //RAW units
+                    {
+                        for (int i = 0; i < 16; i++)
+                            scan.lTemp[i] = br.ReadInt32();    // temperature values
+                        for (int i = 0; i < 16; i++)
+                            scan.lPress[i] = br.ReadInt32();   // pressure values
+                    }
+                    scan.ulPtpFrameSec = br.ReadUInt32();     // PTP frame sampled in seconds
+                    scan.ulPtpFrameNSec = br.ReadUInt32();     // PTP frame sampled in nanoseconds
+                    scan.ulXTrigTimeSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in seconds
+                    scan.ulXTrigTimeNSec = br.ReadUInt32();     // PTP external trigger time when 1 = gate-off in nanoseconds
 
-                    sw.Write("\r\n");
-                    sw.Write("Conversion");
-                    sw.Write("," + scan.fUnitCvt);
-                    sw.Write("\r\n");
-                    ulong tempNsec = scan.ulPtpStartNSec;
-                    // Start time is converted to 100-ns ticks, with the multiplication in ulong.
-                    // For example, sec = 3 and nsec = 250,000,000 gives 32,500,000 ticks, which is
-                    // 3.25 s after the epoch.
-                    ulong tempSec = (ulong)scan.ulPtpStartSec * 1000000000;
-                    Int64 tickTen = (Int64)((tempNsec + tempSec) / 100);
-                    sw.Write("Date");
-                    sw.Write("," + (UnixTimeToDateTime(tickTen).Year) + "/" + (UnixTimeToDateTime(tickTen).Month) + "/" + UnixTimeToDateTime(tickTen).Day);
-                    sw.Write("\r\n");
-                    sw.Write("Time");
-                    sw.Write("," + (UnixTimeToDateTime(tickTen).Hour) + ":" + (UnixTimeToDateTime(tickTen).Minute) + ":" + (UnixTimeToDateTime(tickTen).Second)+ "."
-                                        + (UnixTimeToDateTime(tickTen).Millisecond));
+                    if (iNum != scan.lFrameNum)
+                    {
+                        ++iErrors;
+                        AppendText("ERROR: File frame " + scan.lFrameNum + " does not match expected frame " + iNum + "\r\n");
+                    }
 
-                    // Nanoseconds are cut to whole microseconds before being added as a fraction.
-                    // For example, 3 s and 123,456,789 ns gives 3.123456, so any digits below one
-                    // microsecond are lost.
-                    ulong nsec_delta = (ulong)(scan.ulPtpStartNSec / 1000);
 
-                    double startInProcessorTime = (UInt64)scan.ulPtpStartSec + nsec_delta / 1000000.0;
+                    // The preamble of rate, units, conversion factor and start date and time is
+                    // written once, at frame 0. Codes outside 0..27 are labelled UNKNOWN.
+                    if (scan.lFrameNum == 0)
+                    {
+                        sw.Write("Rate");
+                        sw.Write("," + scan.fRate);
+                        sw.Write("\r\n");
+                        sw.Write("Units");
+                        switch(scan.lUnitCode)
+                        {
+                            case 0:         //PSI;
+                                sw.Write(",PSI");
+                                break;
+                            case 1:         //ATM;
+                                sw.Write(",ATM");
+                                break;
+                            case 2:         //BAR;
+                                sw.Write(",BAR");
+                                break;
+                            case 3:         //CMHG
+                                sw.Write(",CMHG");
+                                break;
+                            case 4:         //CMH2O;
+                                sw.Write(",CMH2O");
+                                break;
+                            case 5:         //DECIBAR;
+                                sw.Write(",DECIBAR");
+                                break;
+                            case 6:         //FTH2O;
+                                sw.Write(",FTH2O");
+                                break;
+                            case 7:         //GCM2;
+                                sw.Write(",GCM2");
+                                break;
+                            case 8:         //INHG;
+                                sw.Write(",INHG");
+                                break;
+                            case 9:         //INH2O;
+                                sw.Write(",INH2O");
+                                break;
+                            case 10:        //KNM2;
+                                sw.Write(",KNM2");
+                                break;
+                            case 11:        //KGM2;
+                                sw.Write(",KGM2");
+                                break;
+                            case 12:        //KGCM2;
+                                sw.Write(",KGCM2");
+                                break;
+                            case 13:        //KPA;
+                                sw.Write(",KPA");
+                                break;
+                            case 14:        //KIPIN2;
+                                sw.Write(",KIPIN2");
+                                break;
+                            case 15:        //MPA;
+                                sw.Write(",MPA");
+                                break;
+                            case 16:        //MBAR;
+                                sw.Write(",MBAR");
+                                break;
+                            case 17:        //MH2O;
+                                sw.Write(",MH2O");
+                                break;
+                            case 18:        //MMHG;
+                                sw.Write(",MMHG");
+                                break;
+                            case 19:        //NM2
+                                sw.Write(",NM2");
+                                break;
+                            case 20:        //NCM2;
+                                sw.Write(",NCM2");
+                                break;
+                            case 21:        //OZIN2;
+                                sw.Write(",OZIN2");
+                                break;
+                            case 22:        //OZFT2;
+                                sw.Write(",OZFT2");
+                                break;
+                            case 23:        //PA;
+                                sw.Write(",PA");
+                                break;
+                            case 24:        //PSF;
+                                sw.Write(",PSF");
+                                break;
+                            case 25:        //TORR;
+                                sw.Write(",TORR");
+                                break;
+                            case 26:        //USER;
+                                sw.Write(",USER");
+                                break;
+                            case 27:        //RAW;
+                                sw.Write(",RAW");
+                                break;
+                            default:
+                                sw.Write(",UNKNOWN");
+                                break;
+                        } 
 
-                    sw.Write("," + startInProcessorTime);
+                        sw.Write("\r\n");
+                        sw.Write("Conversion");
+                        sw.Write("," + scan.fUnitCvt);
+                        sw.Write("\r\n");
+                        ulong tempNsec = scan.ulPtpStartNSec;
+                        // Start time is converted to 100-ns ticks, with the multiplication in ulong.
+                        // For example, sec = 3 and nsec = 250,000,000 gives 32,500,000 ticks, which is
+                        // 3.25 s after the epoch.
+                        ulong tempSec = (ulong)scan.ulPtpStartSec * 1000000000;
+                        Int64 tickTen = (Int64)((tempNsec + tempSec) / 100);
+                        sw.Write("Date");
+                        sw.Write("," + (UnixTimeToDateTime(tickTen).Year) + "/" + (UnixTimeToDateTime(tickTen).Month) + "/" + UnixTimeToDateTime(tickTen).Day);
+                        sw.Write("\r\n");
+                        sw.Write("Time");
+                        sw.Write("," + (UnixTimeToDateTime(tickTen).Hour) + ":" + (UnixTimeToDateTime(tickTen).Minute) + ":" + (UnixTimeToDateTime(tickTen).Second)+ "."
+                                            + (UnixTimeToDateTime(tickTen).Millisecond.ToString("D3")));
+
+                        // Nanoseconds are cut to whole microseconds before being added as a fraction.
+                        // For example, 3 s and 123,456,789 ns gives 3.123456, so any digits below one
+                        // microsecond are lost.
+                        ulong nsec_delta = (ulong)(scan.ulPtpStartNSec / 1000);
+
+                        double startInProcessorTime = (UInt64)scan.ulPtpStartSec + nsec_delta / 1000000.0;
+
+                        sw.Write("," + startInProcessorTime);
                     
-                    sw.Write("\r\n");
-                    sw.Write("Frame");
-                    sw.Write(",FTime");
-                    // The header has 32 value columns. Each data row then adds the PTP last-update
-                    // value as one more, unnamed trailing column.
-                    for (int i = 1; i < 17; i++)
-                        sw.Write("," + i.ToString("D2") + "Press");
-                    for (int i = 1; i < 17; i++)
-                        sw.Write(",Temp" + i);
-                    sw.Write("\r\n");
-                }
+                        sw.Write("\r\n");
+                        sw.Write("Frame");
+                        sw.Write(",FTime");
+                        // The header has 32 value columns. Each data row then adds the PTP last-update
+                        // value as one more, unnamed trailing column.
+                        for (int i = 1; i < 17; i++)
+                            sw.Write("," + i.ToString("D2") + "Press");
+                        for (int i = 1; i < 17; i++)
+                            sw.Write(",Temp" + i);
+                        sw.Write("\r\n");
+                    }
 
-                sw.Write(scan.lFrameNum);
+                    sw.Write(scan.lFrameNum);
 
-                // Each frame time is worked out the same way as the start time. For example, 7 s
-                // and 999,999 ns gives 7.000999.
-                UInt64 nsec_delta2 = (UInt64)(scan.ulPtpFrameNSec / 1000);
-                double frameInProcessorTime = (UInt64)scan.ulPtpFrameSec + nsec_delta2 / 1000000.0;
-                sw.Write("," + frameInProcessorTime);
+                    // Each frame time is worked out the same way as the start time. For example, 7 s
+                    // and 999,999 ns gives 7.000999.
+                    UInt64 nsec_delta2 = (UInt64)(scan.ulPtpFrameNSec / 1000);
+                    double frameInProcessorTime = (UInt64)scan.ulPtpFrameSec + nsec_delta2 / 1000000.0;
+                    sw.Write("," + frameInProcessorTime);
 
-                if (scan.lUnitCode == 27)        //RAW: Integer values..
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.lPress[i]);
-                }
-                else
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.fPress[i]);
-                }
+                    if (scan.lUnitCode == 27)        //RAW: Integer values..
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.lPress[i]);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.fPress[i]);
+                    }
 
-                if (scan.lUnitCode == 27)        //RAW: Integer values..
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.lTemp[i]);
-                }
-                else
-                {
-                    for (int i = 0; i < 16; i++)
-                        sw.Write("," + scan.fTemp[i]);
-                }
+                    if (scan.lUnitCode == 27)        //RAW: Integer values..
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.lTemp[i]);
+                    }
+                    else
+                    {
+                        for (int i = 0; i < 16; i++)
+                            sw.Write("," + scan.fTemp[i]);
+                    }
                 
-                sw.Write("," + scan.ulPtpLastUpdate);
-                sw.Write("\r\n");
+                    sw.Write("," + scan.ulPtpLastUpdate);
+                    sw.Write("\r\n");
 
-                ++iNum;
+                    ++iNum;
 
-                if (bDebug)
-                    AppendText("Frame talley  Inc'ed to " + iNum + "\r\n");
+                    if (bDebug)
+                        AppendText("Frame talley  Inc'ed to " + iNum + "\r\n");
+                }
+            }
+            catch (EndOfStreamException)
+            {
+                // A packet cut short at the end of the file ends the loop. The frames read
+                // before it are kept and counted.
             }
             return (iNum,iErrors);
         }
@@ -1276,7 +1334,7 @@ namespace Zenvato
             try
             {
                 // The output is <input without .dat>.CSV. For example, test.DAT gives test.CSV.
-                szOutFile = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0] + ".CSV";
+                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
@@ -1302,6 +1360,8 @@ namespace Zenvato
             catch
             {
                 AppendText("ERROR: Opening input binary file :" + sDataFile + "\r\n");
+                dataWriter.Close();
+                File.Delete(szOutFile);
                 return;
             }
 
@@ -1470,7 +1530,7 @@ namespace Zenvato
             AppendText("Converting file for MPS\r\n");
             try
             { 
-                szOutFile = sDataFile.Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0] + ".CSV";
+                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
@@ -1495,6 +1555,8 @@ namespace Zenvato
             catch
             {
                 AppendText("ERROR: Opening input binary file :" + sDataFile + "\r\n");
+                dataWriter.Close();
+                File.Delete(szOutFile);
                 return;
             }
 

@@ -58,6 +58,15 @@ namespace Zenvato.Tests
                 string status = Convert(gap, "DSA");
                 Assert.Contains("File frame 2 does not match expected frame 1", status);
                 Assert.Contains("With 1 total errors", status);
+
+                // A last packet cut short ends the file: the rows before it are kept and counted.
+                byte[] whole = new Bin().Dsa5(0, 1).Dsa5(1, 2).Dsa5(2, 3).Bytes;
+                File.WriteAllBytes(dir.File("cut.dat"), whole.Take(whole.Length - 10).ToArray());
+                // Another program reading the input does not stop the conversion.
+                using (new FileStream(dir.File("cut.dat"), FileMode.Open, FileAccess.Read, FileShare.Read))
+                    status = Convert(dir.File("cut.dat"), "DSA");
+                Assert.Contains("Done converting with 2 frames", status);
+                Assert.Equal(3, File.ReadAllLines(dir.File("cut.CSV")).Length);
             }
         }
 
@@ -237,9 +246,15 @@ namespace Zenvato.Tests
             using (TempDir dir = new TempDir())
             {
                 File.WriteAllBytes(dir.File("empty.dat"), new byte[0]);
+                File.WriteAllBytes(dir.File("one.dat"), new byte[] { 5 });
                 Convert(dir.File("empty.dat"), "MPS");
                 Convert(dir.File("empty.dat"), "DSM/ENCL/RAD");
-                Assert.Equal(new[] { dir.File("empty.dat") }, Directory.GetFiles(dir.Path));
+                // DSA and DTS read the first word to pick a layout; a file too short or missing is
+                // reported.
+                foreach (string device in new[] { "DSA", "DTS" })
+                    foreach (string name in new[] { "empty.dat", "one.dat", "missing.dat" })
+                        Assert.Contains("ERROR: Reading input binary file", Convert(dir.File(name), device));
+                Assert.Equal(new[] { dir.File("empty.dat"), dir.File("one.dat") }, Directory.GetFiles(dir.Path).OrderBy(f => f));
             }
         }
 
