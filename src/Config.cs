@@ -85,10 +85,10 @@ namespace Zenvato
             string sIpAddress = "10.0.0.10";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
                 // The cast assumes a string value. A value of another registry type throws and
                 // falls back to the default.
-                sIpAddress = (string)key.GetValue("IP", "10.0.0.10");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sIpAddress = (string)key.GetValue("IP", "10.0.0.10");
                 System.Console.WriteLine("Last IP address was " + sIpAddress);
             }
             catch
@@ -107,8 +107,8 @@ namespace Zenvato
             {
                 // CreateSubKey opens the key if it exists, so repeated saves overwrite the values
                 // in place.
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("IP", sIp);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("IP", sIp);
             }
             catch
             {
@@ -120,8 +120,8 @@ namespace Zenvato
         {
             try
             {
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("Header", sHeader);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("Header", sHeader);
             }
             catch
             {
@@ -134,8 +134,8 @@ namespace Zenvato
             string sHeader = "False";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
-                sHeader = (string)key.GetValue("Header", "False");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sHeader = (string)key.GetValue("Header", "False");
                 System.Console.WriteLine("Header " + sHeader);
             }
             catch
@@ -151,8 +151,8 @@ namespace Zenvato
         {
             try
             {
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("DeviceNdx", sDeviceNdx);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("DeviceNdx", sDeviceNdx);
             }
             catch
             {
@@ -165,8 +165,8 @@ namespace Zenvato
             string sDeviceNdx = "0";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
-                sDeviceNdx = (string)key.GetValue("DeviceNdx", "0");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sDeviceNdx = (string)key.GetValue("DeviceNdx", "0");
                 System.Console.WriteLine("DeviceNdx " + sDeviceNdx);
             }
             catch
@@ -182,8 +182,8 @@ namespace Zenvato
         {
             try
             {
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("Delay", sDelay);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("Delay", sDelay);
             }
             catch
             {
@@ -196,8 +196,8 @@ namespace Zenvato
             string sDelay = "30";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
-                sDelay = (string)key.GetValue("Delay", "30");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sDelay = (string)key.GetValue("Delay", "30");
                 System.Console.WriteLine("Delay " + sDelay);
             }
             catch
@@ -213,8 +213,8 @@ namespace Zenvato
         {
             try
             {
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("Port", sPort);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("Port", sPort);
             }
             catch
             {
@@ -227,8 +227,8 @@ namespace Zenvato
             string sPort = "23";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
-                sPort = (string)key.GetValue("Port", "23");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sPort = (string)key.GetValue("Port", "23");
                 System.Console.WriteLine("Port " + sPort);
             }
             catch
@@ -244,8 +244,8 @@ namespace Zenvato
         {
             try
             {
-                RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel");
-                key.SetValue("Debug", sDebug);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("Debug", sDebug);
             }
             catch
             {
@@ -258,8 +258,8 @@ namespace Zenvato
             string sDebug = "False";
             try
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel");
-                sDebug = (string)key.GetValue("Debug", "False");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\ScanTel"))
+                    sDebug = (string)key.GetValue("Debug", "False");
                 System.Console.WriteLine("Debug " + sDebug);
             }
             catch

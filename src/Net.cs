@@ -52,7 +52,9 @@ public class Net
         try{
             IPEndPoint rEP = new IPEndPoint(IPAddress.Parse(sIpAdd), 23);
             Console.WriteLine("Attempting connection to device");
-            // Create a TCP/IP socket.  
+            // Create a TCP/IP socket; the one from an earlier connection is closed first.
+            if (client != null)
+                client.Close();
             client = new Socket(AddressFamily.InterNetwork,SocketType.Stream, ProtocolType.Tcp);
             // No-delay the close function:
             client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
@@ -91,6 +93,9 @@ public class Net
         }
         catch(SocketException e){
             Console.WriteLine("ConnectCallback Error: " + e.ToString());
+            // A refused or unanswered connect releases the waiter at once, as not connected.
+            nState = (short)SocketState.STATE_NOT_CONNECTED;
+            eDevConnected.Set();
         }
 
     }
@@ -156,8 +161,12 @@ public class Net
     private void DisconnectCallback(IAsyncResult ar) {  
         Socket client = (Socket)ar.AsyncState;
         // Complete the disconnection.  
-        client.EndDisconnect(ar);        
-        // Signal we are done  
+        try{
+            client.EndDisconnect(ar);        
+        }catch(Exception e){
+            Console.WriteLine("DisconnectCallback Error: " + e.ToString());
+        }
+        // Signal we are done, also after an error, so CloseSocket does not wait forever
         eDisconnected.Set();
     }
     private void Receive()
@@ -188,7 +197,12 @@ public class Net
             if (bytesRead > 0) {
                 // Write to file if open.
                 if(bStaOpen){
-                    sta.Write(state.buffer,0,bytesRead);
+                    // The capture may be closed from the UI between the test and the write; the
+                    // data is then only shown, and receiving goes on.
+                    try{
+                        sta.Write(state.buffer,0,bytesRead);
+                    }catch(ObjectDisposedException){
+                    }
                 }
                 // Are we updating screen?
                 if(!bBlock){
@@ -447,9 +461,11 @@ public class Net
                 EndPoint remoteEP = new IPEndPoint(IPAddress.Any, 0);
                 int bytesRead = serverSocket.EndReceiveFrom(ar, ref remoteEP);
                 lTotalBytes += bytesRead;
-                if (st != null)
+                // CloseBinFile may null st from the UI thread, so it is read once.
+                Stream stCapture = st;
+                if (stCapture != null)
                 {
-                    st.Write(byteData, 0, bytesRead);
+                    stCapture.Write(byteData, 0, bytesRead);
                 }
                 if (bBgOpen)
                 {

@@ -370,23 +370,29 @@ namespace Zenvato
             net.Connect(config.sIpAdd); 
             Net.eDevConnected.WaitOne(2000);
             
-            // A state of 0 or 1 counts as not connected. The event is set so no other waiter stays
-            // blocked.
-            if (net.nState <= 1)
+            // The outcome is shown on the UI thread, also when a key press started the connect on
+            // a background thread.
+            this.Invoke((MethodInvoker)delegate
             {
-                toolStripStatusLabel1.Text = "Connect Status: Timed out";
-                connectToolStripMenuItem.Text = "Connect";
-                System.Console.WriteLine("Connection timed out");
-                Net.eDevConnected.Set(); 
-                net.CloseSocket();
-                net.bOpen = false;
-            }
-            else
-            {
-                toolStripStatusLabel1.Text = "Connect Status: Connected";
-                // The address is saved only after a successful connection.
-                config.SetRegistryIp(config.sIpAdd); 
-            }
+                // A state of 0 or 1 counts as not connected. The event is set so no other waiter
+                // stays blocked.
+                if (net.nState <= 1)
+                {
+                    toolStripStatusLabel1.Text = "Connect Status: Timed out";
+                    connectToolStripMenuItem.Text = "Connect";
+                    uploadFileToolStripMenuItem.Enabled = false;
+                    System.Console.WriteLine("Connection timed out");
+                    Net.eDevConnected.Set(); 
+                    net.CloseSocket();
+                    net.bOpen = false;
+                }
+                else
+                {
+                    toolStripStatusLabel1.Text = "Connect Status: Connected";
+                    // The address is saved only after a successful connection.
+                    config.SetRegistryIp(config.sIpAdd); 
+                }
+            });
             System.Console.WriteLine("Exit thread NetMgr");  
         }
 
@@ -830,6 +836,7 @@ namespace Zenvato
             {
                 uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                 this.tmrUpload.Stop();
+                u.Close();
                 captureASCIIToFileToolStripMenuItem.Enabled = true;
                 openCaptureFileToolStripMenuItem.Enabled = true;
 
@@ -847,22 +854,23 @@ namespace Zenvato
 
         /// <summary>
         /// Sends bytes one at a time up to and including '\n', then echoes the line locally.
-        /// ReadByte returns -1 at end of stream, and the byte cast turns that into 255.
+        /// ReadByte returns -1 at end of stream, which ends the upload and closes the file.
         /// </summary>
         private void tmrUpload_Tick(object sender, EventArgs e)
         {
-            byte b;
+            int b;
             char c;
             StringBuilder sb = new StringBuilder();
             try
             {
                 do
                 {
-                    b = (byte)u.ReadByte();
-                    if (b == 255)
+                    b = u.ReadByte();
+                    if (b == -1)
                     {
                         System.Console.WriteLine("End of file");
                         this.tmrUpload.Stop();
+                        u.Close();
                         uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                         captureASCIIToFileToolStripMenuItem.Enabled = true;
                         openCaptureFileToolStripMenuItem.Enabled = true;
@@ -884,6 +892,7 @@ namespace Zenvato
             {
                 System.Console.WriteLine("Error reading file");
                 this.tmrUpload.Stop();
+                u.Close();
                 uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                 captureASCIIToFileToolStripMenuItem.Enabled = true;
                 openCaptureFileToolStripMenuItem.Enabled = true;

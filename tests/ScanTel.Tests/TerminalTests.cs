@@ -13,8 +13,11 @@ namespace Zenvato.Tests
         {
             using (App app = new App())
             {
+                // A refused connection is reported at once, not after the 2 s wait.
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
                 app.Click("connectToolStripMenuItem_Click");
                 Assert.Equal("Connect Status: Timed out", app.Status(1));
+                Assert.True(watch.ElapsedMilliseconds < 1500);
                 using (Peer device = new Peer("127.0.0.1"))
                 {
                     app.Connect();
@@ -141,6 +144,8 @@ namespace Zenvato.Tests
                     Assert.True(device.WaitFor("L3\r\n"));
                     Assert.Equal("L1\r\nL2\r\nL3\r\n", device.Received);
                     Assert.True(Wait.For(() => app.Main.uploadFileToolStripMenuItem.Text == "Upload ASCII File...."));
+                    // The file is closed again, so it can be opened for writing.
+                    File.Open(dir.File("up.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
                 }
             }
         }
