@@ -82,6 +82,10 @@ namespace Zenvato
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 
+            if (sr != null)
+            {
+                sr.Close();
+            }
             sr = null;
             nNumDeviceChan = MAX_CHAN;
             nStartDisplayChan = 0;
@@ -444,9 +448,12 @@ namespace Zenvato
             }
             else if (e.KeyCode == Keys.Home)
             {
-                // Restarts the current file. With no file opened, sCurrentFile is empty and the
-                // StreamReader throws.
-                OpenFile(sCurrentFile);
+                // Restarts the current file. With no file opened, sCurrentFile is empty and there
+                // is nothing to restart.
+                if (sCurrentFile != "")
+                {
+                    OpenFile(sCurrentFile);
+                }
             }
             else if (e.KeyCode == Keys.F1)
             {
@@ -471,6 +478,10 @@ namespace Zenvato
         /// </summary>
         private void OpenFile(string sFile)
         {
+            if (sr != null)
+            {
+                sr.Close();
+            }
             sr = new System.IO.StreamReader(sFile);
             bRun = false;
             timer1.Stop();
@@ -507,7 +518,8 @@ namespace Zenvato
             try
             {
                 // read back an Int
-                formState = (int)Registry.CurrentUser.CreateSubKey("Software\\ScanTel").GetValue("Form", formState);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    formState = (int)key.GetValue("Form", formState);
             }
             catch
             {
@@ -525,7 +537,8 @@ namespace Zenvato
             int recData = Size.Width;
             try
             {
-                recData = (int)Registry.CurrentUser.CreateSubKey("Software\\ScanTel").GetValue("SizeW", recData);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    recData = (int)key.GetValue("SizeW", recData);
             }
             catch
             {
@@ -535,7 +548,8 @@ namespace Zenvato
             recData = Size.Height;
             try
             {
-                recData = (int)Registry.CurrentUser.CreateSubKey("Software\\ScanTel").GetValue("SizeH", recData);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    recData = (int)key.GetValue("SizeH", recData);
             }
             catch
             {
@@ -551,7 +565,8 @@ namespace Zenvato
             int recData = Location.X;
             try
             {
-                recData = (int)Registry.CurrentUser.CreateSubKey("Software\\ScanTel").GetValue("LocationX", recData);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    recData = (int)key.GetValue("LocationX", recData);
             }
             catch
             {
@@ -565,7 +580,8 @@ namespace Zenvato
             int recData = Location.Y;
             try
             {
-                recData = (int)Registry.CurrentUser.CreateSubKey("Software\\ScanTel").GetValue("LocationY", recData);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    recData = (int)key.GetValue("LocationY", recData);
             }
             catch
             {
@@ -583,7 +599,8 @@ namespace Zenvato
             int formState = System.Convert.ToInt32(this.WindowState);
             try
             {
-                Registry.CurrentUser.CreateSubKey("Software\\ScanTel").SetValue("Form", formState, RegistryValueKind.DWord);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("Form", formState, RegistryValueKind.DWord);
             }
             catch
             {
@@ -594,7 +611,8 @@ namespace Zenvato
             sizeInt = Convert.ToInt32(Size.Height);
             try
             {
-                Registry.CurrentUser.CreateSubKey("Software\\ScanTel").SetValue("SizeH", sizeInt, RegistryValueKind.DWord);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("SizeH", sizeInt, RegistryValueKind.DWord);
             }
             catch
             {
@@ -603,7 +621,8 @@ namespace Zenvato
             sizeInt = Convert.ToInt32(Size.Width);
             try
             {
-                Registry.CurrentUser.CreateSubKey("Software\\ScanTel").SetValue("SizeW", sizeInt, RegistryValueKind.DWord);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("SizeW", sizeInt, RegistryValueKind.DWord);
             }
             catch
             {
@@ -613,7 +632,8 @@ namespace Zenvato
             sizeInt = Convert.ToInt32(Location.X);
             try
             {
-                Registry.CurrentUser.CreateSubKey("Software\\ScanTel").SetValue("LocationX", sizeInt, RegistryValueKind.DWord);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("LocationX", sizeInt, RegistryValueKind.DWord);
             }
             catch
             {
@@ -623,7 +643,8 @@ namespace Zenvato
             sizeInt = Convert.ToInt32(Location.Y);
             try
             {
-                Registry.CurrentUser.CreateSubKey("Software\\ScanTel").SetValue("LocationY", sizeInt, RegistryValueKind.DWord);
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\ScanTel"))
+                    key.SetValue("LocationY", sizeInt, RegistryValueKind.DWord);
             }
             catch
             {
@@ -901,7 +922,7 @@ namespace Zenvato
                                     nFileDevice = 0; // data file device is a DSM, RAD, or an ENCL
                                     nNumLeftCol = 1;
                                 }
-                                else if (data[3].Equals("P1"))
+                                else if (data.Length > 3 && data[3].Equals("P1"))
                                 {
                                     nFileDevice = 0;
                                     nNumLeftCol = 3;
@@ -1178,7 +1199,7 @@ namespace Zenvato
             {
                 nCommandCode = 1;
                 Thread t1 = new Thread(SendCommands);
-                t1.Start();
+                t1.Start(nCommandCode);
             }
         }
         private void scanRawZCToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1187,7 +1208,7 @@ namespace Zenvato
             {
                 nCommandCode = 2;
                 Thread t1 = new Thread(SendCommands);
-                t1.Start();
+                t1.Start(nCommandCode);
             }
         }
 
@@ -1197,7 +1218,7 @@ namespace Zenvato
             {
                 nCommandCode = 3;
                 Thread t1 = new Thread(SendCommands);
-                t1.Start();
+                t1.Start(nCommandCode);
             }
         }
 
@@ -1207,18 +1228,18 @@ namespace Zenvato
             {
                 nCommandCode = 4;
                 Thread t1 = new Thread(SendCommands);
-                t1.Start();
+                t1.Start(nCommandCode);
             }
         }
         /// <summary>
         /// Runs on a worker thread so the sleeps do not freeze the form. Clears the status flags
         /// first, then waits up to 50 x 100 ms = 5 s for ExtractStatus to set bGotStatus; if no
-        /// status arrives in that time, no command is sent. The flags and nCommandCode are shared
-        /// with the UI thread without locking, so a second menu click while this runs can change
-        /// nCommandCode mid-sequence.
+        /// status arrives in that time, no command is sent. Each thread gets its own command code;
+        /// the status flags are shared with the UI thread without locking.
         /// </summary>
-        private void SendCommands()
+        private void SendCommands(object oCommandCode)
         {
+            int nCommandCode = (int)oCommandCode;
             // request status
             bReady = false;
             bScan = false;

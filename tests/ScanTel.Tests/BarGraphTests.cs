@@ -55,6 +55,9 @@ namespace Zenvato.Tests
                     cv.ShowDialog();
 
                 BarGraph bg = Open(app);
+                // Home with no file opened has nothing to restart.
+                Key(bg, Keys.Home);
+                Assert.Equal(0u, Frame(bg));
                 Priv.Get<NumericUpDown>(bg.barGraphSetUp, "numDwell").Value = 40;
                 Modal.Answer(Modal.File(Priv.Get<OpenFileDialog>(bg, "rfd"), dir.File("play.CSV")));
                 Priv.Click(bg, "openToolStripMenuItem_Click");
