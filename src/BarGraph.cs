@@ -861,7 +861,7 @@ namespace Zenvato
         {
             closeToolStripMenuItem.Enabled = false;
             // Closing a file re-enables the commands only when the network is open, then Init
-            // clears the values and restarts the timer for live data.
+            // closes the file, clears the values and restarts the timer for live data.
             openToolStripMenuItem.Enabled = true;
             if (net.bOpen)
             {
@@ -871,11 +871,6 @@ namespace Zenvato
             {
                 comandsToolStripMenuItem.Enabled = false;
             }
-            if (sr != null)
-            {
-                sr.Close();
-            }
-
             Init();
             this.Text = "BarGraph";
             Invalidate();

@@ -77,28 +77,9 @@ namespace Zenvato
         private void ConvertDsaFile()
         {
             AppendText("Converting file for DSA\r\n");
-            FileStream fStream = null;
             UInt16 packetId;
-            try
-            {
-                fStream = System.IO.File.OpenRead(sDataFile);
-                BinaryReader br = new BinaryReader(fStream);
-                // Only the first two bytes are peeked, read little-endian as a UInt16, to decide
-                // the layout. The file is closed again so that the chosen converter reopens it from
-                // offset 0. A missing file, or one shorter than two bytes, is reported instead.
-                packetId = br.ReadUInt16();
-                br.Close();
-            }
-            catch
-            {
-                AppendText("ERROR: Reading input binary file :" + sDataFile + "\r\n");
+            if (!ReadPacketId(out packetId))
                 return;
-            }
-            finally
-            {
-                if (fStream != null)
-                    fStream.Close();
-            }
             // A leading word of 512 marks the 5000-series layout. Anything else falls back to the
             // older DSA or DSA-PTP parser.
             if(PACKET_TYPE_5000_SERIES == packetId)
@@ -111,8 +92,28 @@ namespace Zenvato
         private void ConvertDtsFile()
         {
             AppendText("Converting file for DTS\r\n");
-            FileStream fStream = null;
             UInt16 packetId;
+            if (!ReadPacketId(out packetId))
+                return;
+            // The same 512 marker splits DTS files between the 5000-series layout and the
+            // 3000/4000-series layout.
+            if (PACKET_TYPE_5000_SERIES == packetId)
+            {
+                ConvertDsaDts5000File();
+                return;
+            }
+            Convert3k4kDtsFile();
+        }
+
+        /// <summary>
+        /// Only the first two bytes are peeked, read little-endian as a UInt16, to decide the
+        /// layout. The file is closed again so that the chosen converter reopens it from offset 0.
+        /// A missing file, or one shorter than two bytes, is reported and gives false.
+        /// </summary>
+        private bool ReadPacketId(out UInt16 packetId)
+        {
+            packetId = 0;
+            FileStream fStream = null;
             try
             {
                 fStream = System.IO.File.OpenRead(sDataFile);
@@ -123,21 +124,24 @@ namespace Zenvato
             catch
             {
                 AppendText("ERROR: Reading input binary file :" + sDataFile + "\r\n");
-                return;
+                return false;
             }
             finally
             {
                 if (fStream != null)
                     fStream.Close();
             }
-            // The same 512 marker splits DTS files between the 5000-series layout and the
-            // 3000/4000-series layout.
-            if (PACKET_TYPE_5000_SERIES == packetId)
-            {
-                ConvertDsaDts5000File();
-                return;
-            }
-            Convert3k4kDtsFile();
+            return true;
+        }
+
+        /// <summary>
+        /// The output files are named from the input with its file name cut before ".dat" or
+        /// ".DAT", in the input's folder; a folder name holding .dat is kept whole. For example,
+        /// runs.dat/run.dat gives runs.dat/run.
+        /// </summary>
+        private string OutFileBase()
+        {
+            return Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]);
         }
 
         private void btnClose_Click(object sender, EventArgs e)
@@ -268,7 +272,7 @@ namespace Zenvato
             {
                 // Any existing CSV is deleted first, because File.OpenWrite does not truncate.
                 // Writing over a longer old file would otherwise leave its tail at the end.
-                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
+                szOutFile = OutFileBase() + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
@@ -350,7 +354,6 @@ namespace Zenvato
 			FileStream fStream = null;
 			BinaryReader br = null;
             string[] sa = new string[8];
-			string[] saTest = new string[10];
 			//
 			//------------------ first open output ASCII files
 			//
@@ -373,8 +376,7 @@ namespace Zenvato
                 try
                 {
                     //The following line will always assume the file is named *.dat!
-                    saTest = Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
-                    sa[j] = Path.Combine(Path.GetDirectoryName(sDataFile), saTest[0]) + "_" + j + ".CSV";
+                    sa[j] = OutFileBase() + "_" + j + ".CSV";
                     if(File.Exists(sa[j]))
                         File.Delete(sa[j]);
                     outFileStream[j] = File.OpenWrite(sa[j]);
@@ -671,9 +673,7 @@ namespace Zenvato
 		/// </summary>
 		private void ConvertBinaryScanHeader(BinaryReader br, string sDataFile)
 		{
-			string[] saTest = new string[10];
-			saTest = Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries);
-			string sOutFileName = Path.Combine(Path.GetDirectoryName(sDataFile), saTest[0]) + ".TXT";
+			string sOutFileName = OutFileBase() + ".TXT";
 			if(File.Exists(sOutFileName))
 				File.Delete(sOutFileName);
 			Stream outFileStream = File.OpenWrite(sOutFileName);
@@ -817,7 +817,7 @@ namespace Zenvato
                 StreamWriter dataWriter;
                 try
                 {
-                    szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
+                    szOutFile = OutFileBase() + ".CSV";
                     if (File.Exists(szOutFile))
                         File.Delete(szOutFile);
                     // StreamWriter with append = false truncates the file itself, so this path
@@ -1334,7 +1334,7 @@ namespace Zenvato
             try
             {
                 // The output is <input without .dat>.CSV. For example, test.DAT gives test.CSV.
-                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
+                szOutFile = OutFileBase() + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
@@ -1530,7 +1530,7 @@ namespace Zenvato
             AppendText("Converting file for MPS\r\n");
             try
             { 
-                szOutFile = Path.Combine(Path.GetDirectoryName(sDataFile), Path.GetFileName(sDataFile).Split(new string[] { ".dat", ".DAT" }, StringSplitOptions.RemoveEmptyEntries)[0]) + ".CSV";
+                szOutFile = OutFileBase() + ".CSV";
                 if (File.Exists(szOutFile))
                     File.Delete(szOutFile);
                 outFileStream = File.OpenWrite(szOutFile);
