@@ -37,16 +37,16 @@ namespace Zenvato
 
         private float fBottom;
 
-        private Pen blackPen = new Pen(Color.Blue, 5);
-        private Pen redPen = new Pen(Color.Black, 5);
+        private Pen color1Pen = new Pen(Color.Blue, 5);
+        private Pen color2Pen = new Pen(Color.Black, 5);
         private Pen transPen = new Pen(Color.White, 5);
         private Font myFont;
         private Font myFont8 = new Font("Arial", 8, FontStyle.Regular);
         private Font myFont10 = new Font("Arial", 10, FontStyle.Regular);
         private Font myFont12 = new Font("Arial", 12, FontStyle.Regular);
         private short nLineInc;
-        private SolidBrush blackBrush = new SolidBrush(Color.Blue);
-        private SolidBrush redBrush = new SolidBrush(Color.Black);
+        private SolidBrush color1Brush = new SolidBrush(Color.Blue);
+        private SolidBrush color2Brush = new SolidBrush(Color.Black);
 
         private bool bReady;
         private bool bScan;
@@ -143,10 +143,10 @@ namespace Zenvato
 
         private void BarGraph_Paint(object sender, PaintEventArgs e)
         {
-            blackBrush.Color = barGraphSetUp.Color1;
-            redBrush.Color = barGraphSetUp.Color2;
-            blackPen.Color = barGraphSetUp.Color1;
-            redPen.Color = barGraphSetUp.Color2;
+            color1Brush.Color = barGraphSetUp.Color1;
+            color2Brush.Color = barGraphSetUp.Color2;
+            color1Pen.Color = barGraphSetUp.Color1;
+            color2Pen.Color = barGraphSetUp.Color2;
 
             // fBottom is only set in Load and Resize, so the number of rows that fit follows the
             // last layout pass.
@@ -166,8 +166,8 @@ namespace Zenvato
                 // rows can be told apart.
                 if ((i % 2) == 0)
                 {
-                    e.Graphics.DrawString(String.Format("{0,10:0.0000}", fVal[i]), myFont, blackBrush, fLeft - 75, (float)(sVertPos + 25));
-                    e.Graphics.DrawString((i + 1).ToString(), myFont, blackBrush, fLeft - (75 + 20), (float)(sVertPos + 25));
+                    e.Graphics.DrawString(String.Format("{0,10:0.0000}", fVal[i]), myFont, color1Brush, fLeft - 75, sVertPos + 25);
+                    e.Graphics.DrawString((i + 1).ToString(), myFont, color1Brush, fLeft - (75 + 20), sVertPos + 25);
 
                     float fDisplayRange = fRight - fCenter;
                     // Bar length is the value as a fraction of full scale times the half width;
@@ -178,37 +178,37 @@ namespace Zenvato
 
                     // The wide background-colour line wipes the previous bar in this row first,
                     // since the old bar may be longer than the new one.
-                    e.Graphics.DrawLine(transPen, fLeft, (float)(sVertPos + 25 + 8), fRight, (float)(sVertPos + 25 + 8));
-                    e.Graphics.DrawLine(blackPen, fCenter, (float)(sVertPos + 25 + 8), fPoint, (float)(sVertPos + 25 + 8));
+                    e.Graphics.DrawLine(transPen, fLeft, sVertPos + 25 + 8, fRight, sVertPos + 25 + 8);
+                    e.Graphics.DrawLine(color1Pen, fCenter, sVertPos + 25 + 8, fPoint, sVertPos + 25 + 8);
                 }
                 else
                 {
-                    e.Graphics.DrawString(String.Format("{0,10:0.0000}", fVal[i]), myFont, redBrush, fLeft - 75, (float)(sVertPos + 25));
-                    e.Graphics.DrawString((i + 1).ToString(), myFont, redBrush, fLeft - (75 + 20), (float)(sVertPos + 25));
+                    e.Graphics.DrawString(String.Format("{0,10:0.0000}", fVal[i]), myFont, color2Brush, fLeft - 75, sVertPos + 25);
+                    e.Graphics.DrawString((i + 1).ToString(), myFont, color2Brush, fLeft - (75 + 20), sVertPos + 25);
 
                     float fDisplayRange = fRight - fCenter;
                     float fBarLength = (fVal[i] * fDisplayRange) / fScaling;
                     float fPoint = fCenter + fBarLength;
 
-                    e.Graphics.DrawLine(transPen, fLeft, (float)(sVertPos + 25 + 8), fRight, (float)(sVertPos + 25 + 8));
-                    e.Graphics.DrawLine(redPen, fCenter, (float)(sVertPos + 25 + 8), fPoint, (float)(sVertPos + 25 + 8));
+                    e.Graphics.DrawLine(transPen, fLeft, sVertPos + 25 + 8, fRight, sVertPos + 25 + 8);
+                    e.Graphics.DrawLine(color2Pen, fCenter, sVertPos + 25 + 8, fPoint, sVertPos + 25 + 8);
                 }
 
                 sVertPos += nLineInc;
                 i++;
             }
 
-            e.Graphics.DrawString("Full Scale " + fScaling.ToString("F4"), myFont, blackBrush, fRight + 20, 45);
+            e.Graphics.DrawString("Full Scale " + fScaling.ToString("F4"), myFont, color1Brush, fRight + 20, 45);
 
-            e.Graphics.DrawString("Max value  " + fMax.ToString("F4"), myFont, blackBrush, fRight + 20, 45 + nLineInc);
+            e.Graphics.DrawString("Max value  " + fMax.ToString("F4"), myFont, color1Brush, fRight + 20, 45 + nLineInc);
 
-            e.Graphics.DrawString("Frame      " + nFrame.ToString(), myFont, blackBrush, fRight + 20, 45 + 2 * nLineInc);
+            e.Graphics.DrawString("Frame      " + nFrame.ToString(), myFont, color1Brush, fRight + 20, 45 + 2 * nLineInc);
 
-            e.Graphics.DrawString("0", myFont, blackBrush, fCenter - 4, 25);
-            e.Graphics.DrawString("-100%", myFont, blackBrush, fLeft, 25);
-            e.Graphics.DrawString("100%", myFont, blackBrush, fRight - 20, 25);
-            e.Graphics.DrawString("50%", myFont, blackBrush, fCenter + ((fRight - fCenter) / 2) - 20, 25);
-            e.Graphics.DrawString("-50%", myFont, blackBrush, fCenter - ((fCenter - fLeft) / 2), 25);
+            e.Graphics.DrawString("0", myFont, color1Brush, fCenter - 4, 25);
+            e.Graphics.DrawString("-100%", myFont, color1Brush, fLeft, 25);
+            e.Graphics.DrawString("100%", myFont, color1Brush, fRight - 20, 25);
+            e.Graphics.DrawString("50%", myFont, color1Brush, fCenter + ((fRight - fCenter) / 2) - 20, 25);
+            e.Graphics.DrawString("-50%", myFont, color1Brush, fCenter - ((fCenter - fLeft) / 2), 25);
         }
 
         private void BarGraph_Load(object sender, EventArgs e)
@@ -219,9 +219,7 @@ namespace Zenvato
 
             // readjust bitmap size and center
             float fWidth;
-            Size tempSize = new Size();
-
-            tempSize = GetRegistrySize();
+            Size tempSize = GetRegistrySize();
             Width = tempSize.Width;
             Height = tempSize.Height;
             Left = GetRegistryLocationX();
@@ -722,7 +720,7 @@ namespace Zenvato
             // Channel count from the packet is capped at MAX_CHAN (512) so fVal is never written
             // past its end; e.g. usNumChan 600 gives 512 channels.
             int nNumChan = Math.Min((int)rd.usNumChan, MAX_CHAN);
-            nNumDeviceChan = (short)(nNumChan);
+            nNumDeviceChan = nNumChan;
 
             rd.uiFrameNum = p.ReadUInt32();
             nFrame = rd.uiFrameNum;
@@ -1011,15 +1009,15 @@ namespace Zenvato
             {
                 if (fVal < 0.3)
                 {
-                    retval = (float)0.3;
+                    retval = 0.3F;
                 }
                 else if (fVal < 0.5)
                 {
-                    retval = (float)0.5;
+                    retval = 0.5F;
                 }
                 else if (fVal < 0.8)
                 {
-                    retval = (float)0.8;
+                    retval = 0.8F;
                 }
                 else if (fVal < 1.0)
                 {
@@ -1154,8 +1152,8 @@ namespace Zenvato
                 myFont = myFont8;
             }
 
-            redPen.Width = transPen.Width;
-            blackPen.Width = redPen.Width;
+            color2Pen.Width = transPen.Width;
+            color1Pen.Width = color2Pen.Width;
         }
 
         /// <summary>
