@@ -5,7 +5,6 @@ using System.Collections.Generic;   //for dictionary
 using System.Windows.Forms;
 using Microsoft.Win32;
 
-#pragma warning disable CCCCCC
 #pragma warning disable SA1312 // Variable names must begin with lower-case letter
 
 

@@ -39,13 +39,13 @@ namespace Zenvato
         bool bCaptureInput;
         public bool bAllowGraph;
         private string sUploadFile;
-        private Stream u;
+        private Stream stUpload;
         private Thread workNetThread;
         public int nTimerTick = 0;
 
         private delegate void ClearTextCallback();
         private delegate void SetTextCallback(string text);
-        private delegate void WriteFormatTextCallback(bool text);
+        private delegate void WriteFormatTextCallback(bool bFlush);
 
         [SecurityPermissionAttribute(SecurityAction.Demand, Flags = SecurityPermissionFlag.ControlAppDomain)]
         public main(String cvtfile)
@@ -657,7 +657,7 @@ namespace Zenvato
             }
             if (net.bOpen)
             {
-                net.Send(Convert.ToChar(e.KeyChar).ToString());
+                net.Send(e.KeyChar.ToString());
             }
             else
             {
@@ -817,8 +817,8 @@ namespace Zenvato
                         openCaptureFileToolStripMenuItem.Enabled = false;
                         toolStripStatusLabel5.Text = "File Upload: " + Path.GetFileName(sUploadFile);
 
-                        u = File.OpenRead(sUploadFile);
-                        tmrUpload.Interval = (int)config.nUpLoadDelayMs;
+                        stUpload = File.OpenRead(sUploadFile);
+                        tmrUpload.Interval = config.nUpLoadDelayMs;
                         tmrUpload.Start();
                     }
                     else
@@ -836,7 +836,7 @@ namespace Zenvato
             {
                 uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                 this.tmrUpload.Stop();
-                u.Close();
+                stUpload.Close();
                 captureASCIIToFileToolStripMenuItem.Enabled = true;
                 openCaptureFileToolStripMenuItem.Enabled = true;
 
@@ -865,12 +865,12 @@ namespace Zenvato
             {
                 do
                 {
-                    b = u.ReadByte();
+                    b = stUpload.ReadByte();
                     if (b == -1)
                     {
                         System.Console.WriteLine("End of file");
                         this.tmrUpload.Stop();
-                        u.Close();
+                        stUpload.Close();
                         uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                         captureASCIIToFileToolStripMenuItem.Enabled = true;
                         openCaptureFileToolStripMenuItem.Enabled = true;
@@ -892,7 +892,7 @@ namespace Zenvato
             {
                 System.Console.WriteLine("Error reading file");
                 this.tmrUpload.Stop();
-                u.Close();
+                stUpload.Close();
                 uploadFileToolStripMenuItem.Text = "Upload ASCII File....";
                 captureASCIIToFileToolStripMenuItem.Enabled = true;
                 openCaptureFileToolStripMenuItem.Enabled = true;
@@ -960,8 +960,8 @@ namespace Zenvato
             {
                 FileStream aFile = File.OpenRead("bargraph.txt");
                 StreamReader sr = new StreamReader(aFile);
-                string i2 = sr.ReadLine();
-                if (i2 == "42")
+                string sLine = sr.ReadLine();
+                if (sLine == "42")
                 {
                     bValid = true;
                 }
@@ -1098,13 +1098,13 @@ namespace Zenvato
         /// Walks only top-level controls, so the menu strip, status strip and text box are all
         /// switched together. The lock button is skipped by name so it stays usable for unlocking.
         /// </summary>
-        void ControlsEnable(bool v)
+        void ControlsEnable(bool bEnable)
         {
-            foreach (Control effect in this.Controls)
+            foreach (Control control in this.Controls)
             {
-                if (effect.Name != this.btnLockUi.Name)
+                if (control.Name != this.btnLockUi.Name)
                 {
-                    effect.Enabled = v;
+                    control.Enabled = bEnable;
                 } 
             }
         }
