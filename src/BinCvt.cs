@@ -195,15 +195,15 @@ namespace Zenvato
             frame.lFrameNum = br.ReadUInt32();
             if (bDebug)
                 AppendText("Converting frame " + frame.lFrameNum + "\r\n");
-            frame.fTimeSec = br.ReadUInt32();
-            frame.fTimeNanoSec = br.ReadUInt32();
+            frame.lTimeSec = br.ReadUInt32();
+            frame.lTimeNanoSec = br.ReadUInt32();
             br.ReadBytes(frame.NUM_SPARE_BYTES_HEADER);
             for (int i = 0; i < frame.iNumModules; ++i)
             {
                 UInt16 mod = br.ReadUInt16();
                 // The top bit of the module word selects the module kind: 1 means DSA and 0 means
                 // DTS. SERIAL_NO_MASK keeps the remaining bits as the serial number.
-                frame.moduleList[i].iModuleType = ((mod >> 15) == 1) ? "DSA" : "DTS";
+                frame.moduleList[i].sModuleType = ((mod >> 15) == 1) ? "DSA" : "DTS";
                 frame.moduleList[i].iSerialNo = (UInt16)(mod & frame.SERIAL_NO_MASK);
                 frame.moduleList[i].iResponderAdrs = br.ReadByte();
                 frame.moduleList[i].iStatus = br.ReadByte();
@@ -245,8 +245,8 @@ namespace Zenvato
                 Console.WriteLine("Finished Writing");
             }
             writer.Write(frame.lFrameNum);
-            writer.Write("," + frame.fTimeSec);
-            writer.Write("," + frame.fTimeNanoSec);
+            writer.Write("," + frame.lTimeSec);
+            writer.Write("," + frame.lTimeNanoSec);
             for (int i = 0; i < frame.iNumModules; ++i)
             { 
                 for (int j = 0; j < frame.moduleList[i].NUM_PRESSURES; ++j)
@@ -569,7 +569,7 @@ namespace Zenvato
                     {
                         if (scan.cType == 0x05 || scan.cType == 0x06)
                         {
-                            ulong nsec = (ulong)scan.ulPtpStartNSec;
+                            ulong nsec = scan.ulPtpStartNSec;
                             // The PTP start is converted to 100-ns ticks. For example, sec = 2 and
                             // nsec = 500 gives (500 + 2,000,000,000) / 100 = 20,000,005 ticks. The
                             // multiplication is done in ulong so that seconds times 10^9 cannot
@@ -587,7 +587,7 @@ namespace Zenvato
                                                                             UnixTimeToDateTime(tickTen).Hour,
                                                                             UnixTimeToDateTime(tickTen).Minute,
                                                                             UnixTimeToDateTime(tickTen).Second,
-                                                                            ((Int64)(scan.ulPtpStartNSec)));
+                                                                            scan.ulPtpStartNSec);
                             dataWriter[scan.cGroup].Write("\r\n");
                         }
 
@@ -612,7 +612,7 @@ namespace Zenvato
                     {
                         // Frame time prints as seconds and 9-digit nanoseconds. For example, 10 s
                         // and 42 ns gives 10.000000042.
-                        dataWriter[scan.cGroup].Write(",{0}.{1:D9}", scan.ulPtpFrameSec, ((Int64)(scan.ulPtpFrameNSec)));
+                        dataWriter[scan.cGroup].Write(",{0}.{1:D9}", scan.ulPtpFrameSec, scan.ulPtpFrameNSec);
                     }
                     else
                     {
@@ -1255,9 +1255,9 @@ namespace Zenvato
                         // Nanoseconds are cut to whole microseconds before being added as a fraction.
                         // For example, 3 s and 123,456,789 ns gives 3.123456, so any digits below one
                         // microsecond are lost.
-                        ulong nsec_delta = (ulong)(scan.ulPtpStartNSec / 1000);
+                        ulong nsec_delta = scan.ulPtpStartNSec / 1000;
 
-                        double startInProcessorTime = (UInt64)scan.ulPtpStartSec + nsec_delta / 1000000.0;
+                        double startInProcessorTime = scan.ulPtpStartSec + nsec_delta / 1000000.0;
 
                         sw.Write("," + startInProcessorTime);
                     
@@ -1277,8 +1277,8 @@ namespace Zenvato
 
                     // Each frame time is worked out the same way as the start time. For example, 7 s
                     // and 999,999 ns gives 7.000999.
-                    UInt64 nsec_delta2 = (UInt64)(scan.ulPtpFrameNSec / 1000);
-                    double frameInProcessorTime = (UInt64)scan.ulPtpFrameSec + nsec_delta2 / 1000000.0;
+                    UInt64 nsec_delta2 = scan.ulPtpFrameNSec / 1000;
+                    double frameInProcessorTime = scan.ulPtpFrameSec + nsec_delta2 / 1000000.0;
                     sw.Write("," + frameInProcessorTime);
 
                     if (scan.lUnitCode == 27)        //RAW: Integer values..
@@ -1653,7 +1653,7 @@ namespace Zenvato
 
                         // The nanoseconds are zero-padded to 9 digits in their own column. For
                         // example, 5 ns prints as 000000005.
-                        dataWriter.Write(",{0},{1:D9}", (UInt64)scan.ulPtpFrameSec, ((Int64)(scan.ulPtpFrameNSec)));
+                        dataWriter.Write(",{0},{1:D9}", scan.ulPtpFrameSec, scan.ulPtpFrameNSec);
 
                         if (bEUProbe)
                         {
@@ -1847,7 +1847,7 @@ namespace Zenvato
                             dataWriter.Write("Date");
                             dataWriter.Write(",{0:yyyy/MM/dd}\r\n", date);
                             dataWriter.Write("Time");
-                            dataWriter.Write(",{0:HH:mm:ss}.{1:D9}\r\n", date, ((Int64)(scan.ulPtpStartNSec)));
+                            dataWriter.Write(",{0:HH:mm:ss}.{1:D9}\r\n", date, scan.ulPtpStartNSec);
 
                             dataWriter.Write("Frame");
                             dataWriter.Write(",Valve");
@@ -1893,15 +1893,15 @@ namespace Zenvato
 
                         // The external trigger time is cut to whole microseconds. For example, 4 s
                         // and 2,000,500 ns gives 4.002.
-                        UInt64 nsec_delta1 = (UInt64)(scan.ulXTrigTimeNSec / 1000);
-                        double rawTime = (UInt64)scan.ulXTrigTimeSec + nsec_delta1 / 1000000.0;
+                        UInt64 nsec_delta1 = scan.ulXTrigTimeNSec / 1000;
+                        double rawTime = scan.ulXTrigTimeSec + nsec_delta1 / 1000000.0;
                         dataWriter.Write("," + rawTime);
 
                         for (int i = 0; i < 8; i++)
                             dataWriter.Write("," + scan.fTemp[i]);
 
-                        UInt64 nsec_delta2 = (UInt64)(scan.ulPtpFrameNSec / 1000);
-                        double frameInProcessorTime = ((UInt64)scan.ulPtpFrameSec + nsec_delta2 / 1000000.0);
+                        UInt64 nsec_delta2 = scan.ulPtpFrameNSec / 1000;
+                        double frameInProcessorTime = scan.ulPtpFrameSec + nsec_delta2 / 1000000.0;
                         dataWriter.Write("," + frameInProcessorTime);
 
                         if (scan.lUnitCode == 27)        //RAW: Integer values..
@@ -1974,8 +1974,7 @@ namespace Zenvato
             // from the UTC Unix epoch in _epochTime. Callers divide nanoseconds by 100, or
             // multiply seconds by 10,000,000, before calling. The result keeps DateTimeKind.Utc,
             // so every date and time written from it is UTC, not local time.
-            DateTime dt = _epochTime.AddTicks(nsTicks);
-            return dt;
+            return _epochTime.AddTicks(nsTicks);
         }
     }
 

@@ -4,7 +4,7 @@ namespace Zenvato {
     /// Pressure and temperature readings for a single module, with 16 of each.
     /// </summary>
     class DsaDts5kModuleData {
-       internal string iModuleType;
+       internal string sModuleType;
        internal int iSerialNo;
        internal UInt16 iResponderAdrs;
        internal UInt16 iStatus;
@@ -13,9 +13,8 @@ namespace Zenvato {
        internal readonly int NUM_PRESSURES = 16;
 
         internal DsaDts5kModuleData() {
-            // The literal 16 here must stay equal to NUM_PRESSURES.
-            fPres = new float[16];
-            fTemp = new float[16];
+            fPres = new float[NUM_PRESSURES];
+            fTemp = new float[NUM_PRESSURES];
         }
     }
 }

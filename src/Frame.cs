@@ -11,8 +11,8 @@ namespace Zenvato {
        internal UInt16 iPacketId;
        internal UInt16 iNumModules;
        internal UInt32 lFrameNum;
-       internal UInt32 fTimeSec;
-       internal UInt32 fTimeNanoSec;
+       internal UInt32 lTimeSec;
+       internal UInt32 lTimeNanoSec;
        internal readonly int NUM_SPARE_BYTES_HEADER = 12;
        /// <summary>
        /// This mask keeps the low 14 bits of a 16-bit value. For example, 0xC123 &amp; 0x3FFF gives
@@ -26,11 +26,11 @@ namespace Zenvato {
         /// <summary>
         /// A module count of zero leaves moduleList empty.
         /// </summary>
-        internal Frame(UInt16 INumModules) {
-            Console.WriteLine("Creating frame with " + INumModules + " modules");
-            this.iNumModules = INumModules ;
+        internal Frame(UInt16 numModules) {
+            Console.WriteLine("Creating frame with " + numModules + " modules");
+            this.iNumModules = numModules ;
             
-            for (int i = 0; i < INumModules; i++)
+            for (int i = 0; i < numModules; i++)
             {
                 moduleList.Add(new DsaDts5kModuleData());
             }
