@@ -36,7 +36,7 @@ public class Net
 
     public Net(main fMain){
             frmMain = fMain;
-            nState = (short)0;
+            nState = 0;
             bBgOpen = false;
             Console.WriteLine("Set form");
     }
@@ -412,7 +412,7 @@ public class Net
             // Retrieve the socket from the state object. 
             Socket client = (Socket) ar.AsyncState;
             // Complete sending the data to the remote device.  
-            int bytesSent = client.EndSend(ar);
+            client.EndSend(ar);
         }catch (Exception e) {  
         Console.WriteLine(e.ToString());
         }
@@ -434,7 +434,7 @@ public class Net
             IPEndPoint ipeSender = new IPEndPoint(IPAddress.Any, 0);
             Thread.Sleep(50);
             //The epSender identifies the incoming clients
-            EndPoint epSender = (EndPoint)ipeSender;
+            EndPoint epSender = ipeSender;
             Thread.Sleep(50);
             Console.WriteLine("UDP Starting listening");
             // Start listening for incoming data
